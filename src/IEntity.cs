@@ -1,0 +1,7 @@
+/// <summary>
+/// Despawn is also reached through ICharacter and IPortal arguments.
+/// </summary>
+public interface IEntity
+{
+    void Despawn();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Unlike IPickable.Pick, this returns a result to the caller.
+/// </summary>
+public interface IPicker
+{
+    bool Pick(IPickable item);
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UI.Content.Components
+{
+    /// <summary>
+    /// Plays a per-button clip on click in the UI audio group.
+    /// </summary>
+    public class UIClickSound : MonoBehaviour
+    {
+        public AudioClip Clip;
+        public Button Button;
+
+        private void Awake()
+        {
+            Button.onClick.AddListener(PlaySound);
+        }
+
+        private void Reset()
+        {
+            Button = GetComponent<Button>();
+        }
+
+        public void PlaySound()
+        {
+            Core.Sound.SoundManager.Instance.PlaySound(Clip, Vector3.zero, Core.Sound.AudioGroup.UI);
+        }
+    }
+}

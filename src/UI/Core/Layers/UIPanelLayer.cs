@@ -1,0 +1,11 @@
+using UI.Core.Elements;
+
+namespace UI.Core.Layers
+{
+    /// <summary>
+    /// Panel layer with no behaviour beyond UILayer.
+    /// </summary>
+    public class UIPanelLayer : UILayer<IUIPanel>
+    {
+    }
+}
