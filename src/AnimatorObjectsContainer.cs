@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MoreMountains.InventoryEngine;
 using UnityEngine;
 
 [RequireComponent(typeof(Animator))]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Extensions;
 using Misc.VFX;
 
 public class Breakable : Health

@@ -2,8 +2,6 @@ using Cinemachine;
 using DG.Tweening;
 using GameEngine.Events;
 using UnityEngine;
-using Util;
-using EventType = GameEngine.Events.EventType;
 
 public class CameraController : MonoSingleton<CameraController>, EventListener<CameraEffectEvent>, EventListener<CameraMovementEvent>, EventListener<LevelEvent>
 {

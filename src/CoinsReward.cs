@@ -1,4 +1,3 @@
-using GameEngine.Data;
 
 public class CoinsReward : BaseReward
 {

@@ -10,5 +10,5 @@ public struct Damage
     /// <summary>
     /// True only for standard damage of zero. Other types with Amount 0 still count as damage.
     /// </summary>
-    public bool NoDamage => Type == DamageType.Standard && Amount == 0;
+    public bool NoDamage => Type == DamageType.Default && Amount == 0;
 }

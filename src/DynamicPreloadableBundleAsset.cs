@@ -38,8 +38,8 @@ public abstract class DynamicPreloadableBundleAsset<T> : PreloadableBundleAsset<
 	protected bool _destroying { get; private set; }
 	protected void Awake()
 	{
-		// OnAwake fires once per object, while OnLink fires on every enable, so OnLink can load
-		// again after an OnUnlink unload.
+		// OnAwake fires once per object, while OnEnable fires on every enable, so OnEnable can load
+		// again after an OnDisable unload.
 		if (this._load == LoadTrigger.OnAwake && this.CanLoad())
 		{
 			this.Preload(this._restore == RestoreTrigger.WhenLoaded);
@@ -47,14 +47,14 @@ public abstract class DynamicPreloadableBundleAsset<T> : PreloadableBundleAsset<
 	}
 	protected void OnEnable()
 	{
-		if (this._load == LoadTrigger.OnLink && this.CanLoad())
+		if (this._load == LoadTrigger.OnEnable && this.CanLoad())
 		{
 			this.Preload(this._restore == RestoreTrigger.WhenLoaded);
 		}
 	}
 	protected void OnDisable()
 	{
-		if (this._unload == UnloadTrigger.OnUnlink)
+		if (this._unload == UnloadTrigger.OnDisable)
 		{
 			this.Unload();
 		}

@@ -1,6 +1,5 @@
 using Misc.VFX;
 using UnityEngine;
-using Extensions;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine.Events;

@@ -35,6 +35,8 @@ public class GameController : MonoSingleton<GameController>, IGameController, Ev
 	    DontDestroyOnLoad(this);
 	    BoostManager = new BoostManager();
 		Inventory = new Inventory();
+		Achievements = new AchievementsManager();
+		Shop = new ShopController();
 		
 		BaseEntity.OnCreateEntity += BaseEntity_OnCreateEntity;
 		BaseEntity.OnDestroyEntity += BaseEntity_OnDestroyEntity;

@@ -2,7 +2,6 @@ using System;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 public class MongoDBController : MonoSingleton<MongoDBController>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using MoreMountains.CorgiEngine;
 using GameEngine.GameInput;
 

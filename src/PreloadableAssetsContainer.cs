@@ -51,7 +51,7 @@ public class PreloadableAssetsContainer : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if (this._load == LoadTrigger.OnLink)
+		if (this._load == LoadTrigger.OnEnable)
 		{
 			for (int i = 0; i < this._preloadableList.Count; i++)
 			{
@@ -64,8 +64,8 @@ public class PreloadableAssetsContainer : MonoBehaviour
 	}
 	private void OnDisable()
 	{
-		// Only OnUnlink unloads here; nothing in this class handles the OnDestroy trigger.
-		if (this._unload == UnloadTrigger.OnUnlink)
+		// Only OnDisable unloads here; nothing in this class handles the OnDestroy trigger.
+		if (this._unload == UnloadTrigger.OnDisable)
 		{
 			for (int i = 0; i < this._preloadableList.Count; i++)
 			{

@@ -1,4 +1,3 @@
-using GameEngine.Data;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,7 +1,5 @@
 using UnityEngine;
 using MoreMountains.Tools;
-using MoreMountains.TopDownEngine;
-using Lean.Pool;
 
 /// <summary>
 /// Weapon holding the settings for the projectile it fires, edited in the inspector.

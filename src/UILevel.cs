@@ -32,7 +32,7 @@ public class UILevel : UIObject<Level>
 
     public void Refresh()
     {
-        _button.interactable = Origin.State != LevelController.State.Disabled;
+        _button.interactable = Origin.State != LevelController.State.Locked;
         _image.sprite = Origin.State == State.Complete ? _spriteCompleted : _spriteDefault;
         // Only the level matching CurrLevelId keeps the enlarged scale, 1.3 by default.
         SetSelected(Origin.Id == LevelController.Instance.CurrLevelId);

@@ -14,7 +14,7 @@ public class UIPlanetView : UIObject<LevelController.Planet>
         var complete = this.Origin.Levels.TrueForAll(level => level.State == LevelController.State.Complete);
         Flag.SetActive(complete);
         // Disabled planets are tinted. All others get plain white.
-        var color = (this.Origin.State == LevelController.State.Disabled) ? InactiveColor : Color.white;
+        var color = (this.Origin.State == LevelController.State.Locked) ? InactiveColor : Color.white;
         if (PlanetImage)
         {
             this.PlanetImage.color = color;

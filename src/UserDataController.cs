@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using GameEngine.Core;
 using GameEngine.Events;
-using SettingsData;
 using UnityEngine;
 
 /// <summary>

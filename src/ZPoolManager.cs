@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameEngine;
 using GameEngine.Core.ObjectPool;
 using UnityEngine;
 using GameEngine.Core.Memento;

@@ -120,7 +120,7 @@ public class PlayerInput : MonoSingleton<PlayerInput> {
         }
     }
 
-    public void LockInput(bool full)
+    public void LockInput(bool full = false)
     {
         _locked = true;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UI;
 using CharTween;
 using TMPTweening;
 using DG.Tweening;

@@ -1,4 +1,3 @@
-using Core;
 using Misc.VFX;
 using UnityEngine;
 

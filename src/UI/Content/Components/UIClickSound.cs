@@ -23,7 +23,7 @@ namespace UI.Content.Components
 
         public void PlaySound()
         {
-            Core.Sound.SoundManager.Instance.PlaySound(Clip, Vector3.zero, Core.Sound.AudioGroup.UI);
+            global::Core.Sound.SoundManager.Instance.PlaySound(Clip, Vector3.zero, global::Core.Sound.AudioGroup.UI);
         }
     }
 }

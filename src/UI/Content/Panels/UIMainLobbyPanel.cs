@@ -116,7 +116,7 @@ namespace UI.Content.Panels
             {
                 _currentPlanet = planets[page];
                 // Play is disabled for sleeping planets only; every other state allows it.
-                _playButton.interactable = _currentPlanet.State != LevelController.PlanetState.Sleeped;
+                _playButton.interactable = _currentPlanet.State != LevelController.State.Locked;
 
                 _levelContainer.Fill(_currentPlanet.Levels);
             }

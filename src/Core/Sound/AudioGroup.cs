@@ -1,0 +1,9 @@
+namespace Core.Sound
+{
+    public enum AudioGroup
+    {
+        FX,
+        UI,
+        Ambient,
+    }
+}

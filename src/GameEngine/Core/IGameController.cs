@@ -1,0 +1,11 @@
+namespace GameEngine.Core
+{
+    public interface IGameController
+    {
+        void CompleteLevel();
+        void FailLevel();
+        void RestartLevel();
+        void NextLevel();
+        void ExitLevel();
+    }
+}

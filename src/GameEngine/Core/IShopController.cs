@@ -1,0 +1,7 @@
+namespace GameEngine.Core
+{
+    public interface IShopController
+    {
+        bool BuyItem(string itemId, int quantity);
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameEngine.Core
+{
+    public interface IStorageController
+    {
+        bool IsReady { get; }
+
+        void SaveAll(bool withoutUpdate = false);
+        void ResetProgress();
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEngine.Core.Memento
+{
+    public interface IOriginator
+    {
+        IMemento GetState();
+        void SetState(IMemento state);
+    }
+}

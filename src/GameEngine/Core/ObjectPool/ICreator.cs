@@ -1,0 +1,7 @@
+namespace GameEngine.Core.ObjectPool
+{
+    public interface ICreator
+    {
+        IPoolObject Create();
+    }
+}

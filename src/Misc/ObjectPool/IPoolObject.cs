@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Misc.ObjectPool
+{
+    public interface IPoolObject
+    {
+        GameObject gameObject { get; }
+
+        void OnReturnToPool();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Misc.VFX
+{
+    public interface IVFX
+    {
+        void Release();
+    }
+}

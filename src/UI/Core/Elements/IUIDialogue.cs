@@ -1,0 +1,6 @@
+namespace UI.Core.Elements
+{
+    public interface IUIDialogue : IUIElement
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace UI.Core
+{
+    public enum UIAnimationTrigger
+    {
+        Open,
+        Close,
+    }
+}

@@ -1,0 +1,11 @@
+using UI.Core.Elements;
+
+namespace UI.Core
+{
+    /// <summary>
+    /// A panel without properties, held by the panel layer.
+    /// </summary>
+    public class UIBasePanel : UIElement<UIEmptyProperties>, IUIPanel
+    {
+    }
+}

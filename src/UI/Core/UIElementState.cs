@@ -1,0 +1,10 @@
+namespace UI.Core
+{
+    public enum UIElementState
+    {
+        Closed,
+        TransitionOpen,
+        Opened,
+        TransitionClose,
+    }
+}
