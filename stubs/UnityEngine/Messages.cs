@@ -208,7 +208,8 @@ namespace UnityEngine
             Resume(Coroutine.Wait.EndOfFrame);
             Host.RaiseFrameEnded();
             FlushDestroys();
-            if (PendingScene != null) { var s = PendingScene; PendingScene = null; SceneManager.Load(s); }
+            // What the new scene destroyed while it loaded is gone before its first frame, so it gets no Start.
+            if (PendingScene != null) { var s = PendingScene; PendingScene = null; SceneManager.Load(s); FlushDestroys(); }
         }
 
         static void RunStarts()
