@@ -67,9 +67,9 @@ public class SpriteTweenAnimation : BaseAnimation
         
             // Position, rotation and scale targets are offsets that accumulate. PositionTarget
             // (0,1,0) played twice moves 2 units up.
-            _fromPos = _currTransform.position;
+            _fromPos = _currTransform.localPosition;
             _toPos = _fromPos + _currTween.PositionTarget;
-            _fromRot = _currTransform.rotation;
+            _fromRot = _currTransform.localRotation;
             // RotationTarget (0,0,90) turns a further 90 degrees from the current rotation.
             _toRot = _fromRot * Quaternion.Euler(_currTween.RotationTarget);
             _fromScale = _currTransform.localScale;

@@ -52,7 +52,7 @@ namespace TMPTweening
                 {
                     CharTweener.SetAlpha(i, 0);
                     CharTweener.SetRotation(i, Quaternion.identity);
-                    CharTweener.SetPositionOffset(i, transform.position + Vector3.zero);
+                    CharTweener.SetPositionOffset(i, Vector3.zero);
                     CharTweener.SetLocalScale(i, Vector3.one);
                 }
 

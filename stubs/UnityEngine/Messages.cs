@@ -251,7 +251,9 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var go in Objects.ToArray()) if (go.transform._parent == null) DestroyNow(go);
+            // What is made while the world is destroyed (a singleton asked for in OnDestroy) goes too.
+            for (int i = 0; i < 4 && Objects.Any(go => !go._destroyed); i++)
+                foreach (var go in Objects.ToArray()) if (!go._destroyed && go.transform._parent == null) DestroyNow(go);
             Objects.Clear(); Live.Clear(); Coroutines.Clear(); s_destroyQueue.Clear(); s_pending.Clear();
             s_suspend = 0; s_prefab = 0; Tick = 0; PendingScene = null;
         }
