@@ -165,7 +165,8 @@ namespace Game.Tests
         [Fact]
         public void ThePromoServerGivesEachCodeOnceAndTheCodeIsStoredForThePlanet()
         {
-            MongoServer.Seed(MongoDBController.Instance.ConnectionString, "dragon", "promocodes", new[]
+            MongoDBController.Instance.ConnectionString = Scenes.PromoServer; // this machine
+            MongoServer.Seed(Scenes.PromoServer, "dragon", "promocodes", new[]
             {
                 new BsonDocument { { "code", "USED-1" }, { "used", true } },
                 new BsonDocument { { "code", "FREE-1" }, { "used", false } },
