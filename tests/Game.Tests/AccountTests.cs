@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using System.Threading.Tasks;
 using Firebase;
 using Firebase.Auth;
 using Network;
@@ -69,9 +70,9 @@ namespace Game.Tests
         [Theory]
         [InlineData(null, "http://127.0.0.1:9000")]                    // from the general settings
         [InlineData("http://db.test/", "http://db.test/")]              // the app's own options win
-        public void StartupRecordsTheSignedInUserAndTheDatabase(string optionsUrl, string used)
+        public async Task StartupRecordsTheSignedInUserAndTheDatabase(string optionsUrl, string used)
         {
-            FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("hero@game.test", "secret").Wait();
+            await FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("hero@game.test", "secret");
             if (optionsUrl != null) FirebaseApp.DefaultInstance.Options.DatabaseUrl = new Uri(optionsUrl);
             Start();
             Assert.Same(FirebaseAuth.DefaultInstance.CurrentUser, _firebase.User);
