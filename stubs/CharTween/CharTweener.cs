@@ -32,8 +32,6 @@ namespace CharTween
         // Read-back of a character's state (for the host and tests).
         public float GetAlpha(int i) => At(i).alpha;
         public Vector3 GetPositionOffset(int i) => At(i).offset;
-        public Vector3 GetLocalScale(int i) => At(i).scale;
-        public Quaternion GetRotation(int i) => At(i).rotation;
 
         public void SetAlpha(int i, float alpha) => At(i).alpha = alpha;
         public void SetPositionOffset(int i, Vector3 offset) => At(i).offset = offset;

@@ -26,7 +26,6 @@ namespace Cinemachine
         static CinemachineVirtualCameraBase() { Host.WorldReset += live.Clear; }
 
         public Transform Follow;
-        public Transform LookAt;
         // The state of the last frame: the followed position plus the extensions' corrections.
         public CameraState State;
 
@@ -52,7 +51,6 @@ namespace Cinemachine
 
     public abstract class CinemachineExtension : MonoBehaviour
     {
-        public CinemachineVirtualCameraBase VirtualCamera => GetComponent<CinemachineVirtualCameraBase>();
         internal void InvokeCallback(CinemachineVirtualCameraBase vcam, CinemachineCore.Stage stage, ref CameraState state, float deltaTime)
             => PostPipelineStageCallback(vcam, stage, ref state, deltaTime);
         protected abstract void PostPipelineStageCallback(CinemachineVirtualCameraBase vcam, CinemachineCore.Stage stage, ref CameraState state, float deltaTime);

@@ -24,7 +24,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static bool GetButtonDown(string name) => buttons.TryGetValue(name, out var b) && b.down;
         public static bool GetButtonUp(string name) => buttons.TryGetValue(name, out var b) && b.up;
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         // Host side (the test host and the touch controls press virtual input, not the game):
         public static void SetButtonDown(string name) { var b = Get(name); if (!b.held) b.down = true; b.held = true; }

@@ -73,7 +73,6 @@ namespace DG.Tweening
         }
 
         public bool IsActive() => !killed;
-        public bool IsPlaying() => !killed && playing && !completed;
         public void Play() { if (!killed) playing = true; }
         public void Pause() { if (!killed) playing = false; }
     }
@@ -126,7 +125,6 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) => Insert(duration, t);
         public Sequence Join(Tween t) => Insert(lastInsert, t);
-        public Sequence AppendInterval(float interval) { duration += interval; return this; }
         public Sequence PrependInterval(float interval)
         {
             foreach (var e in entries) e.start += interval;

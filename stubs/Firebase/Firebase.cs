@@ -9,8 +9,7 @@ namespace Firebase
 
     public class FirebaseException : Exception
     {
-        public int ErrorCode { get; }
-        public FirebaseException(int errorCode, string message) : base(message) { ErrorCode = errorCode; }
+        public FirebaseException(string message) : base(message) { }
     }
 
     public sealed class AppOptions
@@ -46,7 +45,6 @@ namespace Firebase.Auth
     public class FirebaseUser
     {
         public string UserId { get; internal set; }
-        public string Email { get; internal set; }
         public string DisplayName { get; internal set; } = "";
     }
 
@@ -66,10 +64,10 @@ namespace Firebase.Auth
         public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password)
         {
             if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password))
-                return Task.FromException<FirebaseUser>(new FirebaseException(1, "An e-mail address and a password are required."));
+                return Task.FromException<FirebaseUser>(new FirebaseException("An e-mail address and a password are required."));
             if (accounts.ContainsKey(email))
-                return Task.FromException<FirebaseUser>(new FirebaseException(2, "The email address is already in use by another account."));
-            var user = new FirebaseUser { UserId = "uid" + nextId++, Email = email };
+                return Task.FromException<FirebaseUser>(new FirebaseException("The email address is already in use by another account."));
+            var user = new FirebaseUser { UserId = "uid" + nextId++ };
             accounts[email] = (password, user);
             SetUser(user);
             return Task.FromResult(user);
@@ -79,9 +77,9 @@ namespace Firebase.Auth
         public Task<FirebaseUser> SignInWithEmailAndPasswordAsync(string email, string password)
         {
             if (email == null || !accounts.TryGetValue(email, out var acc))
-                return Task.FromException<FirebaseUser>(new FirebaseException(3, "There is no user record corresponding to this identifier."));
+                return Task.FromException<FirebaseUser>(new FirebaseException("There is no user record corresponding to this identifier."));
             if (acc.password != password)
-                return Task.FromException<FirebaseUser>(new FirebaseException(4, "The password is invalid."));
+                return Task.FromException<FirebaseUser>(new FirebaseException("The password is invalid."));
             SetUser(acc.user);
             return Task.FromResult(acc.user);
         }

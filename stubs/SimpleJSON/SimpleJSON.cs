@@ -23,7 +23,6 @@ namespace SimpleJSON
             set => Value = value.ToString(CultureInfo.InvariantCulture);
         }
         public virtual JSONClass AsObject => this as JSONClass;
-        public virtual JSONArray AsArray => this as JSONArray;
 
         public static implicit operator JSONNode(string s) => new JSONData(s);
         public static implicit operator string(JSONNode n) => n == null || n is JSONLazyCreator ? null : n.Value;
@@ -186,7 +185,6 @@ namespace SimpleJSON
         public override string Value { get => ""; set => Set(new JSONData(value)); }
         public override int AsInt { get => 0; set => Set(new JSONData(null)).AsInt = value; }
         public override JSONClass AsObject => Set(new JSONClass());
-        public override JSONArray AsArray => Set(new JSONArray());
         public override void Add(string k, JSONNode item)
         {
             if (k == null) Set(new JSONArray()).Add(item); else Set(new JSONClass()).Add(k, item);

@@ -11,7 +11,6 @@ namespace Spine
 
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
@@ -24,7 +23,7 @@ namespace Spine
         // Replaces what plays on the track.
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(animationName), Loop = loop };
+            var entry = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
             tracks[trackIndex] = entry;
             return entry;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Misc;
 using CharTween;
 using Spine.Unity;
@@ -20,15 +19,7 @@ namespace Game.Tests
     {
         public const float Dt = 1 / 16f;   // exact in binary, so frame times add up without rounding
 
-        public static T Set<T>(T o, string field, object value)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(o, value); return o; }
-            }
-            throw new MissingFieldException(o.GetType().Name, field);
-        }
+        public static T Set<T>(T o, string field, object value) => TestWorld.Set(o, field, value);
 
         public static AnimationCurve Line() => AnimationCurve.Linear(0, 0, 1, 1);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using GameEngine.Core.ObjectPool;
 using GameEngine.Events;
 using Misc.VFX;
@@ -230,15 +229,6 @@ namespace Game.Tests
     static class PlayKit
     {
         public const float Dt = 0.125f;
-
-        // Sets a serialized field as the scene file holds it.
-        public static T Set<T>(this T o, string name, object v)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is { } f)
-                { f.SetValue(o, v); return o; }
-            throw new MissingFieldException(name);
-        }
 
         public static Damage Hit(DamageSource s = DamageSource.Touch, int amount = 1, DamageType type = DamageType.Default)
             => new Damage { Source = s, Amount = amount, Type = type };

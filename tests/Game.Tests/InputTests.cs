@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameEngine.GameInput;
 using MoreMountains.CorgiEngine;
 using UnityEngine;
@@ -24,15 +23,7 @@ namespace Game.Tests
         }
 
         // Sets a serialized field, private ones included.
-        public static T With<T>(this T o, string field, object value)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null) { f.SetValue(o, value); return o; }
-            }
-            throw new MissingFieldException(o.GetType().Name, field);
-        }
+        public static T With<T>(this T o, string field, object value) => TestWorld.Set(o, field, value);
     }
 
     /// <summary>A world test that also fails when a message or coroutine threw (the engine only logs those).</summary>

@@ -22,8 +22,7 @@ namespace Game.Tests
             Assert.Equal((list, list, list), (a.transform.parent, b.transform.parent, c.transform.parent));
             Assert.Equal(3, pool.GetActived().Count);
 
-            typeof(UIObject<LevelController.Planet>).GetField("_origin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(b, new LevelController.Planet());
+            b.Set("_origin", new LevelController.Planet());
             pool.Destroy(b);
             Assert.Equal((store.transform, false, null), (b.transform.parent, b.gameObject.activeSelf, b.Origin));
             Assert.Same(b, pool.Get());
