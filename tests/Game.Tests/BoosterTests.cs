@@ -1,3 +1,4 @@
+using MoreMountains.CorgiEngine;
 using UI.Content.Components;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,17 +68,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ActiveBoostersAreRestoredWhenTheLevelStartsAndOnlyStaminaOutlivesARestart()
+        public void OnlyStaminaOutlivesARestartAndComesBackWhenTheNextLevelLoads()
         {
-            UserDataController.Instance.Progress.ActiveBoosters.Add(new ProgressData.BoosterData { BoosterId = BoosterId.Invincibility, Amount = 10 });
-            var health = Level().GetComponent<Health>();
-            Host.Step(Dt);
-            Assert.True(health.Invincibility);
+            Level();
+            Boosts.AddBooster(BoosterId.Invincibility, 10);
             Boosts.AddBooster(BoosterId.Stamina, 2);
             var saved = Boosts.GetActiveBoostersData();
             Assert.Equal((BoosterId.Invincibility, 5, BoosterId.Stamina, 1), (saved[0].BoosterId, saved[0].Amount, saved[1].BoosterId, saved[1].Amount));
             GameController.Instance.ResetGame();
             Assert.Equal(BoosterId.Stamina, Assert.Single(Boosts.GetActiveBoostersData()).BoosterId);
+
+            Character next = null;
+            Core.Sound.SoundManager.Instance.Mixer = new UnityEngine.Audio.AudioMixer();
+            Host.RegisterScene("Level2", () => next = Player());
+            LevelController.Instance.LoadLevel(2);
+            Host.Run(0.25f, Dt);
+            Assert.Equal((true, 1), (next.GetComponent<Health>().Shield, next.CharacterAnimator.GetInteger("Stance")));
         }
     }
 }

@@ -277,7 +277,7 @@ namespace Game.Tests
             (shot.Effect = go.GetComponent<VFXEffect>()).ReleaseDelay = 1.5f;
         });
 
-        // The game controller as the level scene holds it (entities wake within 100 units).
+        // The game controller as the boot scene holds it, kept across scenes (entities wake within 100 units).
         public static GameController Game()
         {
             var gc = new GameObject("Game").AddComponent<GameController>();
@@ -315,11 +315,16 @@ namespace Game.Tests
             return c;
         }
 
-        // Builds a level scene (by default with the game controller) holding the player and `more`, and runs its first frame.
+        // Builds a level scene (by default after a boot scene with the game controller) holding the player and `more`, and runs its first frame.
         public static Character Level(Action<Character> more = null, bool game = true)
         {
+            if (game)
+            {
+                Host.BuildScene(() => Game());
+                Host.Step(Dt);
+            }
             Character player = null;
-            Host.BuildScene(() => { if (game) Game(); player = Player(); more?.Invoke(player); });
+            Host.BuildScene("Level", () => { player = Player(); more?.Invoke(player); });
             Host.Step(Dt);
             return player;
         }

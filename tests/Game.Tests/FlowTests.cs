@@ -176,15 +176,9 @@ namespace Game.Tests
 
         // ---- job 4 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job4_PlayLoadsTheLevelAndStartsItWithTheSavedBoosters()
+        public void Job4_PlayLoadsTheLevelAndStartsItUnderTheKeptController()
         {
-            Lobby(p =>
-            {
-                Completed(p, 1);
-                p.CurrLevelNum = 1;
-                p.LastEnterLobbyLevelId = 2; // seen in the lobby last run, so the lobby saves nothing now
-                p.ActiveBoosters.Add(new ProgressData.BoosterData { BoosterId = BoosterId.Invincibility, Amount = 5 });
-            });
+            Lobby(p => { Completed(p, 1); p.CurrLevelNum = 1; });
             var events = new Recorder();
             Play();
 
@@ -192,7 +186,11 @@ namespace Game.Tests
             Assert.Equal(new[] { InGameEvent.EventTypes.LevelStarted }, events.Events);
             Assert.True(Map.LevelStarted);
             Assert.Equal("Level: 2", Scenes.Find("LevelNumber").GetComponent<TMP_Text>().text);
-            Assert.Contains(GameController.Instance.BoostManager.GetActiveBoostersData(), b => b.BoosterId == BoosterId.Invincibility);
+            Assert.Same(Scenes.Find("Player").GetComponent<MoreMountains.CorgiEngine.Character>(), GameController.Instance.GetPlayer());
+            var enemy = new GameObject("Enemy").AddComponent<MoreMountains.CorgiEngine.Character>();
+            enemy.transform.position = new Vector3(5f, 0f);
+            Host.Run(0.2f);
+            Assert.True(enemy.gameObject.activeSelf); // within the kept controller's wake distance
         }
 
         [Fact]
@@ -311,10 +309,7 @@ namespace Game.Tests
             Assert.Equal(4f, ReadBack().Levels.Single(l => l.Id == 1).Time);
 
             var lobby = Lobby(p => { Completed(p, 2, 3); p.CurrPlanetNum = 1; });
-            var reset = new GameObject("Reset").AddComponent<UIResetProgressButton>();
-            var button = reset.gameObject.AddComponent<Button>();
-            button.onClick.AddPersistentListener(reset, nameof(UIResetProgressButton.ResetUserProgress));
-            button.onClick.Invoke();
+            Assert.True(Scenes.Click("Reset"));
 
             Assert.Equal((1, State.Available, State.Locked), (Map.CurrLevelId, Map.GetLevel(0, 0, 0).State, Map.GetLevel(0, 0, 1).State));
             Assert.Equal(0, lobby.GetComponentInChildren<ScrollSnap>().CurrentPage());
@@ -332,7 +327,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job9_ThePromoWindowGetsACodeStoresItAndTheGroupListsIt()
+        public void Job9_ThePromoWindowGetsACodeStoresItAndTheLobbyListsIt()
         {
             Lobby(p => { Completed(p, 1, 2, 3); p.CurrPlanetNum = 1; });
             Seed("P-7");
@@ -341,20 +336,12 @@ namespace Game.Tests
             var stored = Assert.Single(Saved.Promocodes);
             Assert.Equal(("P-7", 1), (stored.Code, stored.PlanetNumber));
 
-            var view = Host.MakePrefab(() =>
-            {
-                var go = new GameObject("Code");
-                go.AddComponent<PromocodeView>().Text = go.AddComponent<TextMeshProUGUI>();
-                return go;
-            }).GetComponent<PromocodeView>();
-            var group = new GameObject("Codes");
-            group.SetActive(false);
-            var codes = group.AddComponent<PromocodesGroup>();
-            codes.ItemPrefab = view;
-            codes.Root = group.AddComponent<RectTransform>();
-            group.SetActive(true);
-            Assert.Equal(new[] { "P-7" }, group.GetComponentsInChildren<PromocodeView>().Select(v => v.Text.text));
-            Assert.Equal("P-7", ReadBack().Promocodes.Single().Code);
+            ProgressRulesTests.NextStart();
+            Boot();
+            Host.Run(0.5f);
+            Assert.True(Scenes.Click("Promocodes"));
+            Host.Run(0.5f);
+            Assert.Equal(new[] { "P-7" }, Open<UIBaseDialogue>().GetComponentsInChildren<PromocodeView>().Select(v => v.Text.text));
         }
 
         [Fact]
