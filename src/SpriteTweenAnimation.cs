@@ -127,6 +127,8 @@ public class SpriteTweenAnimation : BaseAnimation
                 _currTweenIndex = 0;
         }
 
+        // As in Stop, so the next Play begins at the first tween.
+        _currTweenIndex = 0;
         _currAnimRoutine = null;
     }
 }

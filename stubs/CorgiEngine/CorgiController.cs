@@ -59,7 +59,8 @@ namespace MoreMountains.CorgiEngine
                 if (hit)
                 {
                     step.y = -hit.distance;
-                    _speed.y = 0f;
+                    // The landing frame keeps the fall it made (so a pad below sees it falling); 0 once grounded.
+                    _speed.y = dt > 0f ? step.y / dt : 0f;
                     _grounded = true;
                 }
             }

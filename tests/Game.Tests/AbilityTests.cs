@@ -70,6 +70,11 @@ namespace Game.Tests
                 var pad = Mortal(new GameObject("Pad"), 1);
                 pad.transform.position = new Vector3(0, -1.5f);
                 pad.gameObject.AddComponent<Jumper>().RaycastLayers = 1 << 9;
+                var block = Box("Block", 10, 0, trigger: false); // a solid pad, its top 1 above its pivot
+                block.layer = 8;
+                block.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
+                var solid = Mortal(block, 1).gameObject.AddComponent<Jumper>();
+                (solid.RaycastLayers, solid.Height) = (1 << 9, 0.5f);
             }, game: false);
             player.gameObject.layer = 9;
             var controller = player.GetComponent<CorgiController>();
@@ -81,6 +86,12 @@ namespace Game.Tests
             controller.SetForce(new Vector2(0, -5));
             Host.Step(Dt);
             Assert.Equal(Mathf.Sqrt(2 * 20 * 30) - 30 * Dt, controller.Speed.y, 3);
+
+            controller.PlatformMask = 1 << 8;
+            player.transform.position = new Vector3(10, 3);
+            controller.SetForce(Vector2.zero);
+            Host.Run(1f, Dt);
+            Assert.True(player.transform.position.y > 3); // landed on the solid pad and launched
         }
 
         [Fact]

@@ -33,7 +33,13 @@ namespace Game.Tests
         public void HitsPassOnlyPastIgnoredSourcesInvincibilityShieldAndRecovery()
         {
             var fx = Fx("Hurt");
-            var health = Mortal(Box("Crate", 2, 1), 5).Set("IgnoreDamage", DamageSource.Projectile).Set("DamageEffect", fx);
+            var rise = ScriptableObject.CreateInstance<SpriteTweenSettings>();
+            (rise.TweenPosition, rise.PositionCurve, rise.PositionTarget, rise.Duration) = (true, AnimationCurve.Linear(0, 0, 1, 1), Vector3.up, 0.25f);
+            var crate = Box("Crate", 2, 1);
+            var sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>().transform;
+            sprite.SetParent(crate.transform, false);
+            var damaged = sprite.gameObject.AddComponent<SpriteTweenAnimation>().Set("_tweens", new[] { rise }).Set("_durationScale", 1f);
+            var health = Mortal(crate, 5).Set("IgnoreDamage", DamageSource.Projectile).Set("DamageEffect", fx).Set("DamageAnimation", damaged);
             Host.Step(Dt);
             int hits = 0;
             health.OnHit += () => hits++;
@@ -49,6 +55,8 @@ namespace Game.Tests
             Host.Run(1f, Dt);
             health.TakeDamage(Hit(amount: 2), null, Vector3.zero);
             Assert.Equal(3, health.CurrentHealth);
+            Host.Run(0.5f, Dt);
+            Assert.Equal(new Vector3(0, 2), sprite.localPosition); // the damage animation played on both hits
             Assert.Equal(new Vector3(2, 1), UnityEngine.Object.FindObjectOfType<VFXEffect>().transform.position);
         }
 

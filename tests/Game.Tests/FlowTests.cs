@@ -308,11 +308,11 @@ namespace Game.Tests
             Assert.Contains("\"Levels\"", EncryptStringSample.StringCipher.Decrypt(text, "SAVE_ENCRYPTION_KEY"));
             Assert.Equal(4f, ReadBack().Levels.Single(l => l.Id == 1).Time);
 
-            var lobby = Lobby(p => { Completed(p, 2, 3); p.CurrPlanetNum = 1; });
+            Lobby(p => { Completed(p, 1, 2); p.CurrLevelNum = 2; });
             Assert.True(Scenes.Click("Reset"));
 
             Assert.Equal((1, State.Available, State.Locked), (Map.CurrLevelId, Map.GetLevel(0, 0, 0).State, Map.GetLevel(0, 0, 1).State));
-            Assert.Equal(0, lobby.GetComponentInChildren<ScrollSnap>().CurrentPage());
+            Assert.Contains("[Level1* Play Reset]", Scenes.Look()); // the lobby follows on its own page
             var fresh = ReadBack();
             Assert.Empty(fresh.Levels);
             Assert.Empty(fresh.WatchedVideo);

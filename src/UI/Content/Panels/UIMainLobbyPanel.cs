@@ -139,13 +139,13 @@ namespace UI.Content.Panels
 
         public void OnEvent(GameEvent evt)
         {
-            // After a progress reset the selected planet is re-read and the scroller moved only if
-            // it shows another page.
+            // After a progress reset the planets are filled again and the scroller is moved to the
+            // current planet's page, which refills its levels even when the page stays the same.
             if (evt.EventName == "resetProgress")
             {
                 _currentPlanet = LevelController.Instance.CurrentPlanet;
-                if (_scrollSnap.CurrentPage() != LevelController.Instance.CurrPlanetNum)
-                    _scrollSnap.ChangePage(LevelController.Instance.CurrPlanetNum);
+                _container.Fill(LevelController.Instance.CurrentPlanetSystem.Planets);
+                _scrollSnap.ChangePage(LevelController.Instance.CurrPlanetNum);
             }
         }
     }
