@@ -52,9 +52,7 @@ public class MeteorIdle : MonoBehaviour
             if (_moveObjects[i].MoveFactor < 1f)
             {
                 _moveObjects[i].MoveFactor += _moveObjects[i].MoveStep * deltaTime;
-                // Slerp on positions arcs around the world origin and also interpolates length, so
-                // the path is not a straight line.
-                _moveObjects[i].MoveTransf.position = Vector3.Slerp(_moveObjects[i].LastTarget, _moveObjects[i].MoveTarget, Easing.Evaluate(_moveObjects[i].MoveFactor));
+                _moveObjects[i].MoveTransf.position = Vector3.Lerp(_moveObjects[i].LastTarget, _moveObjects[i].MoveTarget, Easing.Evaluate(_moveObjects[i].MoveFactor));
             }
             else
             {

@@ -83,7 +83,8 @@ public class SpriteAnimation : MonoBehaviour
     public void Stop()
     {
         _state = State.Stoped;
-        _frameNum = 0;
+        // No frame is shown yet, so the next Play sets frame 0 again.
+        _frameNum = -1;
         _elapsed = 0;
     }
 

@@ -45,6 +45,14 @@ public class SpriteTweenAnimation : BaseAnimation
         _currAnimRoutine = null;
     }
     
+    /// <summary>
+    /// Disabling stops the coroutine, so its handle is cleared and the next Play starts it again.
+    /// </summary>
+    private void OnDisable()
+    {
+        _currAnimRoutine = null;
+    }
+
     private IEnumerator AnimationRoutine()
     {
         if (_spriteRenderer == null)
@@ -74,7 +82,7 @@ public class SpriteTweenAnimation : BaseAnimation
             _toRot = _fromRot * Quaternion.Euler(_currTween.RotationTarget);
             _fromScale = _currTransform.localScale;
             _toScale = _fromScale + _currTween.ScaleTarget;
-            _fromAlpha = _spriteRenderer.color.a;
+            _fromAlpha = _spriteRenderer != null ? _spriteRenderer.color.a : 0f;
             // Alpha target is absolute, not an offset.
             _toAlpha = _currTween.AlphaTarget;
 

@@ -37,7 +37,7 @@ public class WeaponAnimator : MonoBehaviour
     /// One list per Animator, same index as Animators, holding only the parameter names that
     /// animator actually has; updates skip names not in it.
     /// </summary>
-    protected List<List<string>> _animatorParameters;
+    protected List<List<string>> _animatorParameters = new List<List<string>>();
 
 
     public virtual void SfxPlayWeaponStartSound()

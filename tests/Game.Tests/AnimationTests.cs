@@ -121,9 +121,15 @@ namespace Game.Tests
             sr.transform.SetParent(parent, false);
             var anim = sr.gameObject.AddComponent<SpriteTweenAnimation>();
             Set(anim, "_tweens", new[] { move, turn }); Set(anim, "_delayScale", 1f); Set(anim, "_durationScale", 1f); Set(anim, "_loop", true);
+            var bare = new GameObject("Bare").AddComponent<SpriteTweenAnimation>();  // no sprite to fade
+            Set(bare, "_tweens", new[] { move }); Set(bare, "_delayScale", 1f); Set(bare, "_durationScale", 1f);
 
             anim.Play();
+            bare.Play();
             Run(3 * Dt);
+            bare.gameObject.SetActive(false);                 // drops its run; Play starts a new one
+            bare.gameObject.SetActive(true);
+            bare.Play();
             Assert.Equal(Vector3.zero, sr.transform.localPosition);    // still in the delay
             Run(0.5f);
             Near(Vector3.up, sr.transform.localPosition);
@@ -131,6 +137,7 @@ namespace Game.Tests
             Run(1);                                           // then the turn
             Near(new Vector3(2, 2, 1), sr.transform.localScale);
             Near(Quaternion.Euler(0, 0, 90), sr.transform.localRotation);
+            Near(Vector3.up, bare.transform.localPosition);
 
             anim.Pause();                                     // the next pass has begun to move
             var held = sr.transform.localPosition;
@@ -142,6 +149,19 @@ namespace Game.Tests
             Near(new Vector3(0, 2, 0), sr.transform.localPosition);
             Near(new Vector3(3, 3, 1), sr.transform.localScale);
             Near(Quaternion.Euler(0, 0, 180), sr.transform.localRotation);
+        }
+
+        [Fact]
+        public void WeaponAnimatorSetsTheFlagsOfTheWeaponsState()
+        {
+            var animator = new GameObject("Gun").AddComponent<Animator>();
+            animator.SetBool("Idle", true);
+            animator.SetBool("Use", false);
+            var weapon = animator.gameObject.AddComponent<WeaponAnimator>();
+            (weapon.Animators, weapon.IdleAnimationParameter, weapon.UseAnimationParameter) = (new List<Animator> { animator }, "Idle", "Use");
+            weapon.InitializeAnimatorParameters();
+            weapon.UpdateAnimator(Weapon.WeaponStates.WeaponUse);
+            Assert.Equal((false, true), (animator.GetBool("Idle"), animator.GetBool("Use")));
         }
 
         [Fact]
