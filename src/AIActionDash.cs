@@ -61,6 +61,14 @@ public class AIActionDash : AIAction
 		_dashCoroutine = null;
 	}
 
+	/// <summary>
+	/// Disabling stops the coroutine, so its handle is cleared for the next dash.
+	/// </summary>
+	private void OnDisable()
+	{
+		_dashCoroutine = null;
+	}
+
 	public override void OnEnterState()
 	{
 		base.OnEnterState();

@@ -25,7 +25,7 @@ public class AIActionSpawnObject : AIAction
 	protected override void Initialization()
 	{
 		// The limit only sets the list's initial capacity here.
-		_spawnedList = new List<GameObject>(_spawnLimit);
+		_spawnedList = new List<GameObject>(Mathf.Max(0, _spawnLimit));
 		_nextSpawnTime = Time.time + UnityEngine.Random.Range(_spawnDelayMin, _spawnDelayMax);
 	}
 

@@ -33,17 +33,17 @@ public class BaseDamager : MonoBehaviour
         if (target == _cachedTarget)
         {
             // The cached path always uses the serialized _damage, not the damage parameter.
-            _cachedDamageable.TakeDamage(_damage, gameObject, target.transform.position);
+            _cachedDamageable?.TakeDamage(_damage, gameObject, target.transform.position);
             return;
         }
 
-        // When _vsPlayerOnly is false, any collider is hit, and the target is assumed to have an
-        // IDamageable.
+        // When _vsPlayerOnly is false, any collider is hit; one without an IDamageable takes
+        // nothing.
         if (target.CompareTag("Player") || !_vsPlayerOnly) // only hit the player.
         {
             _cachedTarget = target;
             _cachedDamageable = target.GetComponent<IDamageable>();
-            _cachedDamageable.TakeDamage(_damage, gameObject, target.transform.position);
+            _cachedDamageable?.TakeDamage(_damage, gameObject, target.transform.position);
         }
     }
 }

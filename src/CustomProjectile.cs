@@ -56,14 +56,14 @@ public class CustomProjectile : MonoBehaviour
         
         if (target == _cachedTarget)
         {
-            _cachedDamageable.TakeDamage(DamageParams, gameObject, target.transform.position);
+            _cachedDamageable?.TakeDamage(DamageParams, gameObject, target.transform.position);
             aDamaged = true;
         }
         else if (isPlayer || !VsPlayerOnly) // only hit the player.
         {
             _cachedTarget = target;
             _cachedDamageable = target.GetComponent<IDamageable>();
-            _cachedDamageable.TakeDamage(DamageParams, gameObject, target.transform.position);
+            _cachedDamageable?.TakeDamage(DamageParams, gameObject, target.transform.position);
             aDamaged = true;
         }
         

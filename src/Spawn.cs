@@ -19,7 +19,7 @@ public class Spawn : MonoBehaviour, ISpawnPoint
     private void Awake()
     {
         // A limit of zero or less means spawning is unlimited and the list is never pruned.
-        _spawnedList = new List<GameObject>(_spawnLimit);
+        _spawnedList = new List<GameObject>(Mathf.Max(0, _spawnLimit));
         StartCoroutine(CheckSpawn());
     }
 

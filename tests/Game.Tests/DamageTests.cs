@@ -130,15 +130,18 @@ namespace Game.Tests
             {
                 crate = Mortal(Box("Crate", 1.2f, 0), 3);
                 Box("Spikes", 1.7f, 0).AddComponent<BaseDamager>().Set("_damage", Hit()).Set("_vsPlayerOnly", false);
+                Box("Wall", 2.4f, 0);
                 enemy = Enemy(0.5f, 0);
                 enemy.gameObject.AddComponent<EnemyDamager>().Set("_damage", Hit());
             }, game: false);
             enemy.RecoveringStart(1f);
             var health = player.GetComponent<Health>();
+            var shot = Shot(false, false).Spawn(new Vector3(2.4f, 0.5f)).GetComponent<CustomProjectile>();
             Host.Run(0.75f, Dt);
-            Assert.Equal((3, 2), (health.CurrentHealth, crate.CurrentHealth));
+            Assert.Equal((3, 2, false), (health.CurrentHealth, crate.CurrentHealth, shot.Collider.enabled));
             Host.Run(0.5f, Dt);
             Assert.Equal((2, 1), (health.CurrentHealth, crate.CurrentHealth));
+            Assert.Empty(Host.Errors); // the wall takes no damage and breaks nothing
         }
 
         [Fact]

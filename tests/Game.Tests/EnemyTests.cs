@@ -57,11 +57,17 @@ namespace Game.Tests
                 hive.AddComponent<AIBrain>();
                 hive.AddComponent<AIActionSpawnObject>().Set("_spawnObject", Mob("Bat")).Set("_spawnLimit", 1).Set("_rightDirection", true)
                     .Set("_spawnDelayMin", 1f).Set("_spawnDelayMax", 1f).Set("_respawnDelayMin", 1f).Set("_respawnDelayMax", 1f);
+                new GameObject("Swarm").AddComponent<Spawn>().Set("_spawnObject", Mob("Fly")).Set("_spawnDelay", 1f).Set("_spawnLimit", -1);
+                var nest = new GameObject("Wasps");
+                nest.AddComponent<AIBrain>();
+                nest.AddComponent<AIActionSpawnObject>().Set("_spawnObject", Mob("Wasp")).Set("_spawnLimit", -1)
+                    .Set("_spawnDelayMin", 1f).Set("_spawnDelayMax", 1f).Set("_respawnDelayMin", 1f).Set("_respawnDelayMax", 1f);
             });
             BaseEntity First(string name) => made.First(e => e.name.StartsWith(name)).mob;
             int Count(string name) => made.Count(e => e.name.StartsWith(name));
             Host.Run(5.5f, Dt);
             Assert.Equal((2, 1, false, true), (Count("Slime"), Count("Bat"), ((Character)First("Slime")).IsFacingRight, ((Character)First("Bat")).IsFacingRight));
+            Assert.Equal((3, 5), (Count("Fly"), Count("Wasp"))); // a negative limit means none
             Object.Destroy(First("Slime").gameObject);
             Object.Destroy(First("Bat").gameObject);
             Host.Run(4f, Dt);
@@ -90,6 +96,11 @@ namespace Game.Tests
             Assert.Equal((true, 2f), (dasher.IsFacingRight, dasher.transform.position.x));
             Host.Run(0.5f, Dt);
             Assert.Equal(5f, dasher.transform.position.x, 3);
+            Host.Run(1.75f, Dt);
+            dasher.gameObject.SetActive(false);
+            dasher.gameObject.SetActive(true);
+            Host.Run(1f, Dt);
+            Assert.Equal(8f, dasher.transform.position.x, 3);
         }
 
         [Fact]
