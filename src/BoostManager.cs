@@ -65,12 +65,10 @@ public class BoostManager : IGameAssistant
 		if (MonoSingleton<GameController>.Instance.GetPlayer() == null)
 			return;
 
-		Booster[] temp = _activeBoosters.ToArray();
-		_activeBoosters.Clear();
-		
-		foreach (Booster boosterData in temp)
+		// Each booster keeps its amount, time left and levels, and moves them to the new player.
+		foreach (Booster booster in _activeBoosters)
 		{
-			AddBooster(boosterData.Id, boosterData.Amount);
+			booster.RefreshTarget(MonoSingleton<GameController>.Instance.GetPlayer());
 		}
 	}
 

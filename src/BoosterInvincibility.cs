@@ -11,6 +11,12 @@ public class BoosterInvincibility : Booster
         _ability = target.gameObject.GetComponent<CharacterInvincibility>();
     }
 
+    public override void RefreshTarget(ICharacter target)
+    {
+        base.RefreshTarget(target);
+        _ability = target.gameObject.GetComponent<CharacterInvincibility>();
+    }
+
     /// <summary>
     /// Spends a fixed amount per use; if the balance is short nothing changes, yet the update event
     /// still fires.

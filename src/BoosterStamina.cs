@@ -11,12 +11,18 @@ public class BoosterStamina : Booster
     }
 
     /// <summary>
-    /// The ability is only looked up here, so RefreshTarget must run before Use.
+    /// The ability is only looked up here, so RefreshTarget must run before Use. A new target gets
+    /// the levels that the previous one still had.
     /// </summary>
     public override void RefreshTarget(ICharacter target)
     {
         base.RefreshTarget(target);
+        CharacterHardy previous = _ability;
         _ability = target.gameObject.GetComponent<CharacterHardy>();
+
+        if (previous is object && previous != _ability)
+            for (int i = 0; i < previous.Level; i++)
+                _ability.UpAbilityLevel();
     }
 
     public override void Use()

@@ -11,6 +11,8 @@ public class CharacterHardy : CharacterAbility, IAbilityLevelHandle
   private CharacterThrowFireball _abilityThrowFireball;
   private int _level = 0;
 
+  public int Level => _level;
+
   [ContextMenu("UpAbilityLevel")]
   public void UpAbilityLevel()
   {
@@ -86,7 +88,8 @@ public class CharacterHardy : CharacterAbility, IAbilityLevelHandle
 
   public override void UpdateAnimator()
   {
-    if (AbilityPermitted)
+    // Also at level 0, which ProcessAbility reaches by switching the ability off.
+    if (AbilityPermitted || _level == 0)
     {
       MMAnimator.UpdateAnimatorInteger(_animator, "PowerLevel", _level, _character._animatorParameters);
     }

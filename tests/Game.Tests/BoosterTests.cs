@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnlyStaminaOutlivesARestartAndComesBackWhenTheNextLevelLoads()
+        public void OnlyStaminaOutlivesARestartAndActiveBoostersMoveToTheNextLevelsPlayer()
         {
             Level();
             Boosts.AddBooster(BoosterId.Invincibility, 10);
@@ -77,13 +77,15 @@ namespace Game.Tests
             Assert.Equal((BoosterId.Invincibility, 5, BoosterId.Stamina, 1), (saved[0].BoosterId, saved[0].Amount, saved[1].BoosterId, saved[1].Amount));
             GameController.Instance.ResetGame();
             Assert.Equal(BoosterId.Stamina, Assert.Single(Boosts.GetActiveBoostersData()).BoosterId);
+            Boosts.AddBooster(BoosterId.Invincibility, 5);
 
             Character next = null;
             Core.Sound.SoundManager.Instance.Mixer = new UnityEngine.Audio.AudioMixer();
             Host.RegisterScene("Level2", () => next = Player());
             LevelController.Instance.LoadLevel(2);
             Host.Run(0.25f, Dt);
-            Assert.Equal((true, 1), (next.GetComponent<Health>().Shield, next.CharacterAnimator.GetInteger("Stance")));
+            Assert.Equal((true, 1, true), (next.GetComponent<Health>().Shield, next.CharacterAnimator.GetInteger("Stance"), next.GetComponent<Health>().Invincibility));
+            Assert.Equal(1, Boosts.GetActiveBoostersData()[0].Amount); // carried, not spent again
         }
     }
 }
