@@ -7,10 +7,10 @@ public class CamShakeArgs
   public Vector3 Velocity = Vector2.one;
   public float Duration = 0.5f;
 	/// <summary>
-	/// Curve starts and ends at 0, so a shake fades in and out, and its share returns to zero when
-	/// the tween finishes.
+	/// Curve rises from 0 to 1 and back to 0, so a shake fades in and out, and its share returns to
+	/// zero when the tween finishes.
 	/// </summary>
-	public AnimationCurve ImpactCurve = AnimationCurve.EaseInOut(0, 0, 1, 0);
+	public AnimationCurve ImpactCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
   [Range(0f, 100f)]
   public float amplitude = 1.0f;
 

@@ -49,6 +49,8 @@ public class GameController : MonoSingleton<GameController>, IGameController, Ev
 	    
 	    EventRegister.EventStopListening<GameEvent>(this);
 	    EventRegister.EventStopListening<LevelEvent>(this);
+		BaseEntity.OnCreateEntity -= BaseEntity_OnCreateEntity;
+		BaseEntity.OnDestroyEntity -= BaseEntity_OnDestroyEntity;
 	    ReleaseAssistants();
 	    DespawnAllEntities();
 	    

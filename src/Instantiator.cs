@@ -4,7 +4,7 @@ using UnityEngine;
 public static class Instantiator
 {
 	/// <summary>
-	/// Raised after position, name and parent are set, for every object created here.
+	/// Raised after position, rotation, name and parent are set, for every object created here.
 	/// </summary>
 	public static event Action<UnityEngine.Object, Transform> OnInstantiate;
 
@@ -40,6 +40,7 @@ public static class Instantiator
 			(result as Component).transform;
 
 		resultObject.position = position;
+		resultObject.rotation = rotation;
 		// Uses the prefab name, so the copy has no "(Clone)" suffix.
 		resultObject.name = prefab.name;
 		// SetParent keeps the world position just assigned.

@@ -86,7 +86,7 @@ public class LevelController : ILevelController
 	    int planetSys = levelId / 100;
 	    levelId -= planetSys * 100;
 	    int planet = levelId / 10;
-	    int level = levelId - planet*10;
+	    int level = levelId - planet*10 - 1;
 
 	    return GetLevel(planetSys, planet, level);
     }

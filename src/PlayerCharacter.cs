@@ -52,9 +52,9 @@ public class PlayerCharacter : MonoBehaviour
     float targetCamY = 0;
     m_MoveVector = Controller.Speed;
 
-    // Facing comes from the sign of the speed XOR the sprite flip; at zero speed this counts as
-    // facing right.
-    float horzDir = (spriteOriginallyFacesLeft ^ Controller.Speed.x < 0f ? -1f : 1f) * cameraHorizontalFacingOffset;
+    // Facing comes from the sign of the speed, whatever way the sprite art faces; at zero speed this
+    // counts as facing right.
+    float horzDir = (Controller.Speed.x < 0f ? -1f : 1f) * cameraHorizontalFacingOffset;
     horzDir += m_MoveVector.x * cameraHorizontalSpeedOffset;
 
     if (Mathf.Approximately(m_CamFollowHorizontalSpeed, 0))

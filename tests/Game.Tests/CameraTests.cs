@@ -72,8 +72,7 @@ namespace Game.Tests
             Level(Rig, game: false);
             var caller = new GameObject("Landing").AddComponent<CameraShakeCaller>();
             caller.Shake = _vcam.gameObject.AddComponent<CameraShake>();
-            // The scene's curve: the shake fades in and out.
-            caller.Landing = new CamShakeArgs { Velocity = new Vector3(1, 2), Duration = 1, ImpactCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0)) };
+            caller.Landing = new CamShakeArgs { Velocity = new Vector3(1, 2), Duration = 1 };
             caller.ShakeFromLanding();
             caller.ShakeFromLanding();
             Host.Run(0.5f, Dt);
@@ -94,6 +93,7 @@ namespace Game.Tests
                 (follow.Controller, follow.Movement) = (p.GetComponent<CorgiController>(), p.gameObject.AddComponent<CharacterHorizontalMovement>());
                 (follow.cameraFollowTarget = target = new GameObject("Follow").transform).SetParent(p.transform, false);
                 (follow.cameraHorizontalFacingOffset, follow.cameraHorizontalSpeedOffset, follow.cameraVerticalInputOffset, follow.verticalCameraOffsetDelay) = (1, 0.5f, 2, 0.5f);
+                follow.spriteOriginallyFacesLeft = true;
             }, game: false);
             player.GetComponent<CorgiController>().SetForce(new Vector2(-4, 0));
             CrossPlatformInputManager.SetAxis("Vertical", -1);

@@ -61,6 +61,9 @@ namespace Game.Tests
             value.Value = -3;
             Assert.Equal(new[] { (5, 0), (0, 5) }, seen);
             Assert.Equal(0, (int)value);
+            var text = new EventVariable<string> { Value = "a" };
+            text.Value = null;
+            Assert.Equal("a", text.PrevValue);
         }
 
         [Fact]

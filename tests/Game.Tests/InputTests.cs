@@ -64,9 +64,10 @@ namespace Game.Tests
         {
             BuildPlayer();
             Touch.SetButtonDown("Jump");
+            Touch.SetButtonDown("Dash");
             Touch.SetAxis("Horizontal", -0.5f);
             Host.Step(SysKit.Dt);
-            Assert.True(Input.Jump.Down && Input.Jump.On && Input.Swim.Press);
+            Assert.True(Input.Jump.Down && Input.Jump.On && Input.Swim.Press && Input.Fly.Down);
             Assert.Equal(-0.5f, Input.Horizontal.Value);
 
             Host.Step(SysKit.Dt);

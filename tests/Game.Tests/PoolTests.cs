@@ -55,6 +55,7 @@ namespace Game.Tests
             Assert.True(fx.gameObject.activeSelf);
             Host.Run(0.5f);
             Assert.False(fx.gameObject.activeSelf);
+            Assert.Equal(Quaternion.Euler(0, 0, 90), Instantiator.Instantiate(prefab, Vector3.zero, Quaternion.Euler(0, 0, 90)).transform.rotation);
         }
 
         [Fact]

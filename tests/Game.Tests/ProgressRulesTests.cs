@@ -61,6 +61,7 @@ namespace Game.Tests
             Map.HandleSavedData(UserDataController.Instance.Progress);
             Assert.Equal((State.Complete, State.Available, State.Locked, State.Locked), (StateOf(0, 1, 0), StateOf(0, 1, 1), StateOf(0, 1, 2), StateOf(0, 2, 0)));
             Assert.Equal(12, Map.AvailLevellId);
+            Assert.Same(Map.GetLevel(0, 1, 2), Map.GetLevel(13));
 
             Assert.False(Map.SelectLevel(13));
             Assert.False(Map.SelectLevel(0, 9, 0));

@@ -32,7 +32,7 @@ namespace GameEngine.Core
                 // compared.
                 _value = _valueCheckFunc(value);
 
-                if (!_value.Equals(_prevValue))
+                if (!Equals(_value, _prevValue))
                 {
                     OnValueChange?.Invoke(_value, _prevValue);
                 }

@@ -110,6 +110,7 @@ public class PlayerInput : MonoSingleton<PlayerInput> {
         Dash.Get();
         Run.Get();
         Swim.Get();
+        Fly.Get();
         Horizontal.Get();
         Vertical.Get();
         // F12 is read directly, so it still toggles the flag when on-screen controls are in use,
@@ -145,6 +146,7 @@ public class PlayerInput : MonoSingleton<PlayerInput> {
         Dash.Reset();
         Run.Reset();
         Swim.Reset();
+        Fly.Reset();
         Horizontal.Reset();
         Vertical.Reset();
     }
