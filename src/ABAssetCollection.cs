@@ -57,11 +57,14 @@ public class ABAssetCollection : MonoBehaviour
 		AssetLoadRequest result;
 		
 		// Repeat requests for the same path share one operation and add another handler reference
-		// to it.
+		// to it. An operation that has already finished tells the new request on the next frame,
+		// once its caller has subscribed.
 		if (_assetLoadOperationDict.TryGetValue(path, out op))
 		{
 		result = new AssetLoadRequest(this, op);
 		op.AddLoadedAssetHandler(result);
+		if (!op.IsLoading && !_loadAssetQueue.Contains(op))
+			this.NextUpdateAction(result.HandleLoadedAssets);
 		
 		return result;
 		}

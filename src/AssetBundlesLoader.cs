@@ -213,8 +213,20 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 		{
 			if (_bundlesCache.ContainsKey(bundleName))
 			{
-				// A bundle still loading gets no callback here; the callback is dropped.
 				EventHelper.SafeCall(callback);
+			}
+			else
+			{
+				// A bundle still loading calls back once its load finishes.
+				Action<string> onLoad = null;
+				onLoad = loadedBundleName =>
+				{
+					if (loadedBundleName != bundleName)
+						return;
+					OnAssetBundleLoad -= onLoad;
+					EventHelper.SafeCall(callback);
+				};
+				OnAssetBundleLoad += onLoad;
 			}
 		}
 	}
@@ -362,8 +374,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 			// request.
 			if (bp.bundleURL.StartsWith(Application.streamingAssetsPath))
 			{
-				var bundle = AssetBundle.LoadFromFile(
-					bp.bundleURL.Contains("file://")? bp.bundleURL: "file://" + bp.bundleURL, bp.crc);
+				var bundle = AssetBundle.LoadFromFile(bp.bundleURL, bp.crc);
 
 				_bundlesCache.Add(bundleName, new AssetBundleCached
 				{
@@ -427,7 +438,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 						}
 					}
 
-					if (www.isNetworkError || !string.IsNullOrEmpty(error))
+					if (www.isNetworkError || !string.IsNullOrEmpty(error) || !string.IsNullOrEmpty(www.error))
 					{
 						if (string.IsNullOrEmpty(error))
 						{
@@ -614,6 +625,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 					Debug.LogError("Error LoadStreamingBundleList");
 			}
 		}
+		EventHelper.SafeCall(callback);
 	}
 
 	private static Dictionary<String, AssetBundleCached> _bundlesCache = new Dictionary<String, AssetBundleCached>();

@@ -133,6 +133,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RequestedBundlesCallEveryCallerBackAndAFailedOneIsNotLoaded()
+        {
+            Bundle("ui", "a.txt");
+            File.WriteAllText(Path.Combine(Folder, "broken"), "not a bundle");
+            LocalList("ui", "broken");
+            Host.StreamingAssetsPath = Path.Combine(Host.PersistentDataPath, "moved"); // listed paths now load by request
+            int called = 0;
+            Loader.LoadAssetBundleWithCallback("ui", true, () => called++);
+            Loader.LoadAssetBundleWithCallback("ui", true, () => called++);
+            Loader.LoadAssetBundle("broken");
+            Host.Step(SysKit.Dt);
+            Assert.Equal(2, called);
+            Assert.False(Loader.IsAssetBundleLoaded("broken"));
+            AssetBundlesLoader.GetBundleList(() => called++);
+            Assert.Equal(3, called);
+        }
+
+        [Fact]
+        public void ALaterRequestForAnAssetAlreadyLoadedIsToldToo()
+        {
+            Bundle("ui", "Assets/icon.png");
+            LocalList("ui");
+            var assets = ABAssetCollection.Create("ui");
+            int told = 0;
+            assets.LoadAsset("Assets/icon.png", false).OnLoaded += r => told++;
+            Host.Run(0.1f);
+            var again = assets.LoadAsset("Assets/icon.png", false);
+            again.OnLoaded += r => told++;
+            Host.Run(0.1f);
+            Assert.Equal(2, told);
+            Assert.Equal("icon", again.GetAsset<Sprite>().name);
+        }
+
+        [Fact]
         public void AssetReferencesAndPreloadablesFillImagesFromBundles()
         {
             Bundle("ui", "Assets/icon.png");
