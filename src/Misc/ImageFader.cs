@@ -36,12 +36,14 @@ namespace Misc
 
             foreach (Image img in Images)
             {
+                img.DOKill();
                 if (fadeIn) _twFade = img.DOFade(_defaultColors[img].a, FadeInDuration).SetEase(FadeInCurve);
                 else _twFade = img.DOFade(0, FadeOutDuration).SetEase(FadeOutCurve);
             }
         }
         /// <summary>
-        /// Sets alpha at once and kills the running tween so it cannot overwrite the result.
+        /// Sets alpha at once and kills the running tweens of every image so they cannot overwrite
+        /// the result.
         /// </summary>
         public void FadeImmediate(bool fadeIn)
         {
@@ -49,6 +51,7 @@ namespace Misc
 
             foreach (Image img in Images)
             {
+                img.DOKill();
                 if (fadeIn) img.color = img.color.SetAlpha(_defaultColors[img].a);
                 else img.color = img.color.SetAlpha(0);
             }

@@ -120,6 +120,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnErrorInTheNextClipFinishesOnlyThatClip()
+        {
+            Boot();
+            Host.Run(0.2f);
+            var video = Open<UIVideoDialogue>();
+            var player = video.GetComponent<VideoPlayer>();
+            var finished = new List<string>();
+            video.OpenVideoClip("IntroVideo", true, false, error => finished.Add("first " + error));
+            Host.Run((float)player.clip.length + 1f);
+            video.OpenVideoClip("IntroVideo", true, false, error => finished.Add("second " + error));
+            var raise = (VideoPlayer.ErrorEventHandler)typeof(VideoPlayer).GetField("errorReceived",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player);
+            raise(player, "cannot decode");
+            Assert.Equal(new[] { "first False", "second True" }, finished);
+        }
+
+        [Fact]
         public void AnIntroClipThatFailsToLoadOpensTheLobbyWithoutSaving()
         {
             var shipped = Host.ResourcesPath;

@@ -102,6 +102,12 @@ namespace Game.Tests
             Assert.Equal(UIElementState.Closed, shown.State);
             Assert.False(shown.gameObject.activeSelf);
             Assert.False(_blocker.raycastTarget || Dialogues.BlockerActive);
+
+            // Opened at once while its close still runs, it stays open.
+            _ui.OpenDialogue<UIInfoPopup>().Close();
+            shown.Open(null, true);
+            Host.Run(0.35f);
+            Assert.True(shown.State == UIElementState.Opened && shown.gameObject.activeSelf);
         }
 
         [Fact]
@@ -123,6 +129,27 @@ namespace Game.Tests
             sticky.Close(true);
             TapBlocker();
             Assert.Equal(UIElementState.TransitionClose, first.State);
+        }
+
+        [Fact]
+        public void AFadeStopsTheRunningFadeOfEveryImage()
+        {
+            var go = new GameObject("Fader");
+            go.SetActive(false);
+            var fader = go.AddComponent<ImageFader>();
+            fader.Images = new List<Image> { SysKit.Make<Image>("A"), SysKit.Make<Image>("B") };
+            go.SetActive(true);
+            fader.FadeOutDuration = 1f;
+            fader.Fade(false);
+            Host.Run(0.1f);
+            fader.Fade(true);
+            Host.Run(1f);
+            Assert.All(fader.Images, i => Assert.Equal(1f, i.color.a));
+            fader.Fade(false);
+            Host.Run(0.1f);
+            fader.FadeImmediate(true);
+            Host.Run(1f);
+            Assert.All(fader.Images, i => Assert.Equal(1f, i.color.a));
         }
 
         [Fact]

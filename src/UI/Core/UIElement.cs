@@ -61,19 +61,19 @@ namespace UI.Core
             // Assigns the field directly, so OnPropertiesSet does not run on open.
             _properties = (T)properties;
 
+            // Any pending close completion is stopped, so a late close callback cannot
+            // deactivate an element that is now opening.
+            if (_openCloseRoutine != null)
+            {
+                StopCoroutine(_openCloseRoutine);
+                _openCloseRoutine = null;
+            }
+
             if (instantly)
                 OnOpenTransitionEnd();
             else
             {
                 State = UIElementState.TransitionOpen;
-
-                // Any pending close completion is stopped, so a late close callback cannot
-                // deactivate an element that is now opening.
-                if (_openCloseRoutine != null)
-                {
-                    StopCoroutine(_openCloseRoutine);
-                    _openCloseRoutine = null;
-                }
 
                 // The transition ends after the longest animation or the default duration; see
                 // GetOpenDuration.

@@ -54,6 +54,9 @@ namespace UI.Content.Dialogues
             _onVideoEnd?.Invoke();
             // One-shot: cleared after firing so a second end event cannot close or release again.
             _onVideoEnd = null;
+            // The error callback is cleared too, so a later error never runs this clip's finish
+            // path again.
+            _onVideoError = null;
         }
 
         private void VideoErrorHandler(VideoPlayer vp, string msg)

@@ -142,7 +142,8 @@ namespace UI.Core.Layers
             else
             {
                 //Delay the deactivation for one frame, otherwise it won't be executed!
-                this.NextFixedUpdate(() => { BlockerActive = false; });
+                //A dialogue opened meanwhile keeps it active
+                this.NextFixedUpdate(() => { BlockerActive = _activeDialogues.Count > 0; });
             }
         }
     }
