@@ -96,10 +96,11 @@ public abstract class UIContainer<T, TOrigin> : MonoBehaviour where T : UIObject
 
     protected virtual void DestroyAllInstances()
     {
-        // Every child of this object is destroyed, mapped or not.
-        foreach (Transform child in GetComponent<Transform>())
+        // Every mapped element is destroyed; other children, such as elementsRoot or the template,
+        // stay.
+        foreach (var element in _elements.Values)
         {
-            Destroy(child.gameObject);
+            DestroyInstance(element);
         }
     }
 }

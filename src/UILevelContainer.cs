@@ -39,11 +39,12 @@ public class UILevelContainer : UIContainer<UILevel, Level>
                 Childs[j++].Origin = level;
         }
 
-        // The key map is rebuilt from every child, and two children with the same level Id throw.
+        // The key map is rebuilt from the children given a level above, so children left over keep
+        // no key.
         GetAllItems().Clear();
-        foreach (var uiLevel in Childs)
+        for (int i = 0; i < j; i++)
         {
-            GetAllItems().Add(GetKey(uiLevel.Origin), uiLevel);
+            GetAllItems().Add(GetKey(Childs[i].Origin), Childs[i]);
         }
     }
 

@@ -9,7 +9,7 @@ public class UIPlanet : UIObject<LevelController.Planet>
         base.OnOriginSet();
         if (_view != null)
         {
-            Destroy(_view);
+            Destroy(_view.gameObject);
         }
 
         if (Origin == null)

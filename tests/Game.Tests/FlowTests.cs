@@ -183,10 +183,20 @@ namespace Game.Tests
             Assert.Equal(12, Map.CurrLevelId);
             Assert.False(Scenes.Find("Promocodes").activeSelf);
 
+            var levelContainer = lobby.GetComponentInChildren<UILevelContainer>();
+            levelContainer.Fill(new[] { Map.GetLevel(0, 1, 2) }); // fewer levels than views
+            Assert.Equal("Level13", levelContainer.GetAllItems().Keys.Single());
+            var planet = lobby.GetComponentInChildren<UIPlanet>();
+            planet.Origin = planet.Origin;
+            lobby.GetComponentInChildren<UIPlanetContainer>().elementsRoot = SysKit.Make<RectTransform>("Content", planet.transform.parent);
+
             Saved.Promocodes.Add(new ProgressData.Promocode { Code = "X", PlanetNumber = 0 });
             lobby.Close();
             Host.Run(0.5f);
+            Assert.Equal(1, planet.transform.childCount);
             Get.MainUI.OpenPanel<UIMainLobbyPanel>();
+            Host.Run(0.1f);
+            Assert.Equal(6, lobby.GetComponentsInChildren<UIPlanetView>().Length);
             Assert.True(Scenes.Find("Promocodes").activeSelf);
             Assert.Equal(12, ReadBack().LastEnterLobbyLevelId);
         }
