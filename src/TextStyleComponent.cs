@@ -43,9 +43,11 @@ public class TextStyleComponent : MonoBehaviour
         // textStyle wins. Otherwise, for example, styleName "Title" loads "TextStyles/Title".
         _cachedStyle = textStyle ?? ResourceManager.GetResource<TextStyleBase>(String.Format("TextStyles/{0}", styleName));
 
-        // The child list is filled in Awake, so this branch relies on Awake having run.
-        if (applyToChilds)
+        // The child list is filled in Awake, or here when Awake has not run (the context menu in
+        // edit mode). Without a style nothing is applied, as in the branch below.
+        if (applyToChilds && _cachedStyle != null)
         {
+            _childTexts = _childTexts ?? GetComponentsInChildren<TMP_Text>().ToList();
             foreach (var t in _childTexts)
             {
                 _cachedStyle.ApplyStyle(t);

@@ -38,8 +38,8 @@ public class TextStyleFontAsset : TextStyleBase
         {
             textElement.fontMaterial = pMat;
             // Edits the referenced material itself, so every text using this style gets the new
-            // atlas.
-            if (pMat.mainTexture != pFontAsset.atlas)
+            // atlas. Without a font asset the material keeps its atlas.
+            if (pFontAsset != null && pMat.mainTexture != pFontAsset.atlas)
             {
                 pMat.mainTexture = pFontAsset.atlas;
             }

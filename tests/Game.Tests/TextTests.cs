@@ -99,7 +99,7 @@ namespace Game.Tests
         public void StyleComponentPicksItsStyleAndTexts()
         {
             Host.RegisterResource("TextStyles/Big", Style<TextStyleFontSize>(f => f.fontSize = 60));
-            TMP_Text own = null, child = null, late = null, named = null, missing = null;
+            TMP_Text own = null, child = null, late = null, named = null, missing = null, unwoken = null;
             Host.BuildScene(() =>
             {
                 own = Text("Panel");
@@ -116,6 +116,11 @@ namespace Game.Tests
                 var none = missing.gameObject.AddComponent<TextStyleComponent>();
                 none.styleName = "None";
                 none.applyOnAwake = true;
+                unwoken = Text("Unwoken");
+                var menu = unwoken.gameObject.AddComponent<TextStyleComponent>();
+                menu.applyToChilds = true;
+                menu.textStyle = Style<TextStyleColor>(c => c.color = Green);
+                menu.ApplyStyle();                        // the context menu, before Awake
             });
             late = Text("Late", own.transform);
             own.GetComponent<TextStyleComponent>().ApplyStyle();
@@ -126,6 +131,7 @@ namespace Game.Tests
             Assert.NotEqual(Green, late.color);         // texts are gathered once, at Awake
             Assert.Equal(60f, named.fontSize);
             Assert.Equal(36f, missing.fontSize);
+            Assert.Equal(Green, unwoken.color);
             Assert.Contains(Host.Logs, l => l.type == LogType.Error && l.message.Contains("TextStyles/None"));
         }
 
@@ -164,6 +170,10 @@ namespace Game.Tests
             Style<TextStyleFontAsset>(s => { s.fontAsset = main; s.material = material; }).ApplyStyle(text);
             Assert.Same(main, text.font);
             Assert.Same(main.atlas, material.mainTexture);
+
+            var other = new Material();
+            Style<TextStyleFontAsset>(s => s.material = other).ApplyStyle(text); // no font asset, no fallback
+            Assert.Same(other, text.fontMaterial);
         }
     }
 }
