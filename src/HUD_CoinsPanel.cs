@@ -27,6 +27,11 @@ public class HUD_CoinsPanel : UIObject<GameEngine.InventorySystem.Inventory>
         _quantityText.text = Origin.GetCurrencyAmount(SoftCurrencyType.Coins).ToString();
     }
 
+    void OnDestroy()
+    {
+        Origin.SoftCurrency[SoftCurrencyType.Coins].OnValueChange -= ChangeQuantity;
+    }
+
     private void ChangeQuantity(int curr, int prev)
     {
         _quantityText.text = curr.ToString();

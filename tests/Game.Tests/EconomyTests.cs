@@ -48,6 +48,11 @@ namespace Game.Tests
             var saved = UserDataController.Instance.Progress.SoftCurrency.ToDictionary(c => c.Type, c => c.Amount);
             Assert.Equal(12, saved[SoftCurrencyType.Coins]);
             Assert.Equal(2, saved[SoftCurrencyType.Stars]);
+
+            UnityEngine.Object.Destroy(stars.gameObject);
+            Host.Step(SysKit.Dt);
+            Inventory.AddSoftCurrency(SoftCurrencyType.Stars, 1);
+            Assert.Equal("2", stars.text); // a destroyed tracker follows no more
         }
 
         [Fact]

@@ -27,9 +27,14 @@ namespace UI.Content.Components
                 Origin.AddSoftCurrency(CurrencyType, 0);
             }
 
-            // Subscribes each time Origin is set and never unsubscribes.
+            // Subscribes each time Origin is set; unsubscribes when destroyed.
             Origin.SoftCurrency[CurrencyType].OnValueChange += RefreshAmount;
             AmountText.text = Origin.GetCurrencyAmount(CurrencyType).ToString();
+        }
+
+        private void OnDestroy()
+        {
+            Origin.SoftCurrency[CurrencyType].OnValueChange -= RefreshAmount;
         }
 
         private void RefreshAmount(int curr, int prev)
