@@ -120,9 +120,15 @@ public class UserDataController : IStorageController
             SaveUserData.Update();
         }
 
-        WriteAll();
-
-        _busy = false;
+        // A write that throws still clears _busy, so later saves are not skipped.
+        try
+        {
+            WriteAll();
+        }
+        finally
+        {
+            _busy = false;
+        }
     }
 
     /// <summary>
@@ -207,10 +213,12 @@ public class UserDataController : IStorageController
             return;
         }
 
-        var f = File.Create(_savePath);
-        f.Write(bytes, 0, bytes.Length);
-        f.Flush();
-        f.Close();
+        using (var f = File.Create(_savePath))
+        {
+            f.Write(bytes, 0, bytes.Length);
+            f.Flush();
+            f.Close();
+        }
     }
     
     /// <summary>

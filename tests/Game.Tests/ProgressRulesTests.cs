@@ -122,6 +122,14 @@ namespace Game.Tests
             busy.SetValue(data, false);
             data.SaveAll();
             Assert.True(File.Exists(SavePath));
+
+            // a write that fails (the file cannot be made) does not stop later saves
+            File.Delete(SavePath);
+            Directory.CreateDirectory(SavePath);
+            Assert.Throws<UnauthorizedAccessException>(() => data.SaveAll());
+            Directory.Delete(SavePath);
+            data.SaveAll();
+            Assert.True(File.Exists(SavePath));
         }
 
         [Fact]
