@@ -21,7 +21,7 @@ using State = LevelController.State;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 1-9, each from where the engine or a caller starts it, on the scenes of the example (example/Scenes.cs).</summary>
+    /// <summary>The game's flows, each from where the engine or a caller starts it, on the scenes of the example (example/Scenes.cs).</summary>
     public class FlowTests : WorldTest
     {
         const float Frame = 1 / 30f;
@@ -76,9 +76,8 @@ namespace Game.Tests
             public void OnEvent(InGameEvent e) => Events.Add(e.EventType);
         }
 
-        // ---- job 1 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job1_BootAppliesTheSaveLoadsTheLobbyAndFadesTheSoundIn()
+        public void BootAppliesTheSaveLoadsTheLobbyAndFadesTheSoundIn()
         {
             SavedBefore(p => Completed(p, 1, 2, 3));
             var boot = Boot();
@@ -94,9 +93,8 @@ namespace Game.Tests
             Assert.Equal(0f, boot.Sound.MasterVolume);
         }
 
-        // ---- job 2 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job2_TheIntroPlaysOnceThenTheLobbyOpens()
+        public void TheIntroPlaysOnceThenTheLobbyOpens()
         {
             Boot();
             Host.Run(0.2f);
@@ -162,9 +160,8 @@ namespace Game.Tests
             return Saved;
         }
 
-        // ---- job 3 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job3_TheLobbyMapShowsTheSystemAndSelectsOnlyOpenLevels()
+        public void TheLobbyMapShowsTheSystemAndSelectsOnlyOpenLevels()
         {
             var lobby = Lobby(p => { Completed(p, 1, 2, 3, 11); p.CurrPlanetNum = 1; });
 
@@ -201,9 +198,8 @@ namespace Game.Tests
             Assert.Equal(12, ReadBack().LastEnterLobbyLevelId);
         }
 
-        // ---- job 4 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job4_PlayLoadsTheLevelAndStartsItUnderTheKeptController()
+        public void PlayLoadsTheLevelAndStartsItUnderTheKeptController()
         {
             Lobby(p => { Completed(p, 1); p.CurrLevelNum = 1; });
             var events = new Recorder();
@@ -232,7 +228,6 @@ namespace Game.Tests
             Assert.Equal("No More Levels", Open<UIInfoPopup>().titleTextElement.text);
         }
 
-        // ---- job 5 ----------------------------------------------------------------------------------------
         static void Win()
         {
             Assert.True(Scenes.Move("Player", Scenes.ExitPosition.x, Scenes.ExitPosition.y));
@@ -242,7 +237,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job5_WinningSavesTheLevelOpensTheNextAndContinueGoesBackToTheLobby()
+        public void WinningSavesTheLevelOpensTheNextAndContinueGoesBackToTheLobby()
         {
             Lobby(p => { Completed(p, 1); p.CurrLevelNum = 1; });
             Play();
@@ -279,9 +274,8 @@ namespace Game.Tests
             Assert.Equal(11, Map.CurrLevelId);
         }
 
-        // ---- job 6 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job6_DyingFailsTheLevelAndExitGoesBackToTheLobby()
+        public void DyingFailsTheLevelAndExitGoesBackToTheLobby()
         {
             Lobby();
             Play();
@@ -300,9 +294,8 @@ namespace Game.Tests
             Assert.NotNull(Open<UIMainLobbyPanel>());
         }
 
-        // ---- job 7 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job7_RestartReloadsTheLevelAndNextGoesOnUntilTheLimit()
+        public void RestartReloadsTheLevelAndNextGoesOnUntilTheLimit()
         {
             Lobby(p => { Completed(p, 1); p.CurrLevelNum = 1; });
             Play();
@@ -325,9 +318,8 @@ namespace Game.Tests
             Assert.Equal("Lobby", Scene);
         }
 
-        // ---- job 8 ----------------------------------------------------------------------------------------
         [Fact]
-        public void Job8_ProgressIsSavedEncryptedReadBackAndResetByTheButton()
+        public void ProgressIsSavedEncryptedReadBackAndResetByTheButton()
         {
             UserDataController.Instance.SaveLevelProgress(new LevelProgress { Id = 1, Complete = true, Time = 4 });
             var text = File.ReadAllText(SavePath);
@@ -345,7 +337,6 @@ namespace Game.Tests
             Assert.Empty(fresh.WatchedVideo);
         }
 
-        // ---- job 9 ----------------------------------------------------------------------------------------
         static UIPromocodeWindow OpenPromocodeWindow()
         {
             var window = Get.MainUI.OpenDialogue<UIPromocodeWindow>();
@@ -354,7 +345,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job9_ThePromoWindowGetsACodeStoresItAndTheLobbyListsIt()
+        public void ThePromoWindowGetsACodeStoresItAndTheLobbyListsIt()
         {
             Lobby(p => { Completed(p, 1, 2, 3); p.CurrPlanetNum = 1; });
             Seed("P-7");

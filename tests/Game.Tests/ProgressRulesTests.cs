@@ -10,7 +10,7 @@ using State = LevelController.State;
 
 namespace Game.Tests
 {
-    /// <summary>The rules under jobs 1-9: the level map and its unlock chain, the save file, the scene loader, the promo server.</summary>
+    /// <summary>The rules under the game's flows: the level map and its unlock chain, the save file, the scene loader, the promo server.</summary>
     public class ProgressRulesTests : WorldTest
     {
         static LevelController Map => LevelController.Instance;

@@ -5,7 +5,7 @@ using static Game.Tests.SysKit;
 
 namespace Game.Tests
 {
-    // Job 17: pools of UI items and the progress bar.
+    // Pools of UI items and the progress bar.
     public class UIItemsTests : SysTest
     {
         [Fact]
