@@ -38,17 +38,17 @@ public class CameraController : MonoSingleton<CameraController>, EventListener<C
         EventRegister.EventStopListening<LevelEvent>(this);
     }
 
-    public void OnEvent(CameraMovementEvent eventType)
+    public void OnEvent(CameraMovementEvent evt)
     {
     }
 
-    public void OnEvent(CameraEffectEvent eventType)
+    public void OnEvent(CameraEffectEvent evt)
     {
     }
 
-    public void OnEvent(LevelEvent eventType)
+    public void OnEvent(LevelEvent evt)
     {
-        if (eventType.EventType == LevelEvent.EventTypes.PlayerDeath)
+        if (evt.EventType == LevelEvent.EventTypes.PlayerDeath)
         {
             // Disabling the virtual camera stops following, leaving the view where the player
             // died.

@@ -44,7 +44,7 @@ public class CustomProjectile : MonoBehaviour
 
     protected virtual void Damage(Collider2D target, Damage damage)
     {
-        var aDamaged = false;
+        var damaged = false;
         
         var isPlayer = target.CompareTag("Player");
         // IgnorePlayer takes priority over VsPlayerOnly, so the player is skipped even when only
@@ -57,17 +57,17 @@ public class CustomProjectile : MonoBehaviour
         if (target == _cachedTarget)
         {
             _cachedDamageable?.TakeDamage(DamageParams, gameObject, target.transform.position);
-            aDamaged = true;
+            damaged = true;
         }
         else if (isPlayer || !VsPlayerOnly) // only hit the player.
         {
             _cachedTarget = target;
             _cachedDamageable = target.GetComponent<IDamageable>();
             _cachedDamageable?.TakeDamage(DamageParams, gameObject, target.transform.position);
-            aDamaged = true;
+            damaged = true;
         }
         
-        if (aDamaged)
+        if (damaged)
         {
             // Disabling the collider makes the hit single-shot. OnEnable turns it back on for the
             // next use.

@@ -10,41 +10,41 @@ public class HideObjectSMB : StateMachineBehaviour
     [SerializeField] private AnimationCurve _visibilityCurve;
 
     private AnimatorObjectsContainer _container;
-    private bool _initial;
+    private bool _initialized;
     private GameObject _cachedObject;
     
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // The lookup is retried on each enter until the object is found, then cached.
-        if (!_initial)
+        if (!_initialized)
         {
             _container = animator.GetComponent<AnimatorObjectsContainer>();
             _cachedObject = _container.GetObject(_objectKey);
             if (_cachedObject != null)
-                _initial = true;
+                _initialized = true;
         }
 
         // State start shows the curve's value at 0, and exit its value at 1, even if the state is
         // left early.
-        if (_initial)
+        if (_initialized)
             UpdateObject(0);
     }
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (_initial)
+        if (_initialized)
             UpdateObject(stateInfo.normalizedTime);
     }
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (_initial)
+        if (_initialized)
             UpdateObject(1);
     }
 
-    private void UpdateObject(float f)
+    private void UpdateObject(float normalizedTime)
     {
-        var visible = _visibilityCurve.Evaluate(f) > MIN_VALUE;
+        var visible = _visibilityCurve.Evaluate(normalizedTime) > MIN_VALUE;
         if (_cachedObject.activeSelf != visible)
             _cachedObject.SetActive(visible);
     }

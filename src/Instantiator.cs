@@ -35,18 +35,18 @@ public static class Instantiator
 	{
 		T result = UnityEngine.Object.Instantiate(prefab);
 		
-		Transform resultObject = result is GameObject gameObject 
+		Transform resultTransform = result is GameObject gameObject 
 			? gameObject.transform : 
 			(result as Component).transform;
 
-		resultObject.position = position;
-		resultObject.rotation = rotation;
+		resultTransform.position = position;
+		resultTransform.rotation = rotation;
 		// Uses the prefab name, so the copy has no "(Clone)" suffix.
-		resultObject.name = prefab.name;
+		resultTransform.name = prefab.name;
 		// SetParent keeps the world position just assigned.
-		resultObject.SetParent(parent);
+		resultTransform.SetParent(parent);
 
-		OnInstantiate?.Invoke(result, resultObject);
+		OnInstantiate?.Invoke(result, resultTransform);
 		return result;
 	}
 }

@@ -17,21 +17,21 @@ public class UIButtonAssetReference : UIBaseAssetReference
 		}
 		// SpriteState is a struct, so it is edited as a copy and assigned back.
 		SpriteState spriteState = component.spriteState;
-		UnityEngine.Sprite source = this.highLightedAsset.GetSource();
+		UnityEngine.Sprite highlightedSprite = this.highLightedAsset.GetSource();
 		// A missing sprite leaves the existing state sprite in place.
-		if (source != null)
+		if (highlightedSprite != null)
 		{
-			spriteState.highlightedSprite = source;
+			spriteState.highlightedSprite = highlightedSprite;
 		}
-		UnityEngine.Sprite source2 = this.pressedAsset.GetSource();
-		if (source2 != null)
+		UnityEngine.Sprite pressedSprite = this.pressedAsset.GetSource();
+		if (pressedSprite != null)
 		{
-			spriteState.pressedSprite = source2;
+			spriteState.pressedSprite = pressedSprite;
 		}
-		UnityEngine.Sprite source3 = this.disabledAsset.GetSource();
-		if (source3 != null)
+		UnityEngine.Sprite disabledSprite = this.disabledAsset.GetSource();
+		if (disabledSprite != null)
 		{
-			spriteState.disabledSprite = source3;
+			spriteState.disabledSprite = disabledSprite;
 		}
 		component.spriteState = spriteState;
 	}

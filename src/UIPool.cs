@@ -127,9 +127,9 @@ public struct UIPool<T> where T : Component, IPoolableUIObject
             lastPoolObject.gameObject.transform.localScale = Vector3.one;
 
             // Zeroes local z so the item sits in the parent's plane; x and y are kept.
-            var returnScale = lastPoolObject.gameObject.transform.localPosition;
-            returnScale.z = 0;
-            lastPoolObject.gameObject.transform.localPosition = returnScale;
+            var lastLocalPosition = lastPoolObject.gameObject.transform.localPosition;
+            lastLocalPosition.z = 0;
+            lastPoolObject.gameObject.transform.localPosition = lastLocalPosition;
 
             return lastPoolObject;
         }
@@ -149,9 +149,9 @@ public struct UIPool<T> where T : Component, IPoolableUIObject
         
         newPoolObject.gameObject.SetActive(true);
         newPoolObject.gameObject.transform.localScale = Vector3.one;
-        var scale = newPoolObject.gameObject.transform.localPosition;
-        scale.z = 0;
-        newPoolObject.gameObject.transform.localPosition = scale;
+        var newLocalPosition = newPoolObject.gameObject.transform.localPosition;
+        newLocalPosition.z = 0;
+        newPoolObject.gameObject.transform.localPosition = newLocalPosition;
 		
         return newPoolObject;
     }

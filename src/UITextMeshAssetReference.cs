@@ -24,10 +24,10 @@ public class UITextMeshAssetReference : UIBaseAssetReference
 			// Clears both the font and the style, so LoadObject cannot bring the style back.
 			component.font = null;
 		}
-		TextStyleComponent component2 = base.GetComponent<TextStyleComponent>();
-		if (component2)
+		TextStyleComponent textStyleComponent = base.GetComponent<TextStyleComponent>();
+		if (textStyleComponent)
 		{
-			component2.textStyle = null;
+			textStyleComponent.textStyle = null;
 		}
 	}
 

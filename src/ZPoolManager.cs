@@ -55,9 +55,9 @@ public class ZPoolManager : MonoSingleton<ZPoolManager>
     /// </summary>
     public void Clear()
     {
-        foreach (var poolableObject in _poolList)
+        foreach (var entry in _poolList)
         {
-            poolableObject.Value.Clear();
+            entry.Value.Clear();
         }
 
         _poolList.Clear();

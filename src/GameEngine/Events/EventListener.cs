@@ -5,6 +5,6 @@ namespace GameEngine.Events
     /// </summary>
     public interface EventListener<T>
     {
-        void OnEvent(T eventType);
+        void OnEvent(T evt);
     }
 }
