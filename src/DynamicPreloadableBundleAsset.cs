@@ -111,7 +111,7 @@ public abstract class DynamicPreloadableBundleAsset<T> : PreloadableBundleAsset<
 			this._assetRequest.CancelAndUnload();
 		}
 		this._loading = false;
-		this._asset = (T)((object)null);
+		this._asset = null;
 		this._assetRequest = null;
 	}
 	private void DelayedRestore(ABAssetCollection.AssetLoadRequest req)

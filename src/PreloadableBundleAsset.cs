@@ -36,7 +36,7 @@ public abstract class PreloadableBundleAsset<T> : MonoBehaviour, IPreloadable wh
 	}
 	public virtual void Unload()
 	{
-		this._asset = (T)((object)null);
+		this._asset = null;
 	}
 	[SerializeField]
 	protected string _bundleName;

@@ -70,7 +70,7 @@ public abstract class PreloadableResourceAsset<T> : MonoBehaviour, IPreloadable 
 		{
 			Resources.UnloadAsset(this._asset);
 		}
-		this._asset = (T)((object)null);
+		this._asset = null;
 	}
 	[SerializeField]
 	protected string _assetPath;

@@ -19,8 +19,7 @@ public abstract class UIContainerWithPool<T, TOrigin> : UIContainer<T, TOrigin>
     /// </summary>
     public void Init()
     {
-        // The template is cast to T, so it must be of the pooled element type.
-        _elementsPool = new UIPool<T>((T)elementTemplate, elementsRoot, initialPoolSize, poolContainer);
+        _elementsPool = new UIPool<T>(elementTemplate, elementsRoot, initialPoolSize, poolContainer);
     }
 
 

@@ -21,11 +21,9 @@ public class UIProgressBar : MonoBehaviour
 		_slider.maxValue = maxValue;
 		// Floor of 5% fill. For example, a max of 100 shows at least 5.
 		var minValue = maxValue / 20;
-		var localOldValue = oldValue;
-		var localNeedValue = needValue;
 		//Ограничиваем пределы
-		localOldValue = Mathf.Clamp(localOldValue, minValue, maxValue);
-		localNeedValue = Mathf.Clamp(localNeedValue, minValue, maxValue);
+		var localOldValue = Mathf.Clamp(oldValue, minValue, maxValue);
+		var localNeedValue = Mathf.Clamp(needValue, minValue, maxValue);
 
 		//Если анимация нужна, то выставляем начальное значение,
 		//а после задержки анимируем до целевого значения

@@ -14,11 +14,8 @@ namespace GameEngine.Core.ObjectPool
 
             for (int i = 0; i < pooled.Length; i++)
             {
-                string key = pooled[i].name;
-                Pool value = new Pool(new PrefabCreator(pooled[i]));
-
                 // Keyed by prefab name, so duplicate names make Add throw.
-                _poolList.Add(key, value);
+                _poolList.Add(pooled[i].name, new Pool(new PrefabCreator(pooled[i])));
             }
         }
 

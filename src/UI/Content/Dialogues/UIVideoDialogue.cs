@@ -120,7 +120,7 @@ namespace UI.Content.Dialogues
                 
                 // A missing clip makes this throw on null, which the catch turns into the failure
                 // path.
-                rt = rt = RenderTexture.GetTemporary((int)clip.width, (int)clip.height);
+                rt = RenderTexture.GetTemporary((int)clip.width, (int)clip.height);
 
                 _videoDestImage.texture =
                     _videoPlayer.targetTexture = rt;
