@@ -405,7 +405,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 					string error = null;
 
 					// The response code is never -200, so the wait loop always runs.
-					if (www.responseCode != -200)
+					if (www.responseCode != ConstantsNetwork.CACHE_DOWNLOAD_RESPONCE_CODE)
 					{
 						float loadTime = 0;
 						float totalLoadTime = 0;
@@ -423,9 +423,9 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 
 							// Every 60 seconds of real time the progress is compared; no progress
 							// over that window with more than 5 frames counts as a timeout.
-							if (loadTime >= 60.0f)
+							if (loadTime >= ConstantsNetwork.CHECK_TIMEOUT_TIME)
 							{
-								if (progress - stepProgress <= Mathf.Epsilon && frameCount > 5)
+								if (progress - stepProgress <= Mathf.Epsilon && frameCount > ConstantsNetwork.MIN_FRAME_COUNT)
 								{
 									error = "Timeout error";
 									break;

@@ -17,7 +17,7 @@ public class CharacterHardy : CharacterAbility, IAbilityLevelHandle
   public void UpAbilityLevel()
   {
     // Capped at 2, so extra pickups at full level only replay the stance change.
-    _level = Mathf.Min(2, _level + 1);
+    _level = Mathf.Min(Constants.ABILITY_POWERFULL_MAX_LEVEL, _level + 1);
     _character.CharacterAnimator.SetInteger(AnimatorConstants.PlayerParams.Stance, _level);
     _character.CharacterAnimator.SetTrigger(AnimatorConstants.PlayerParams.StanceChange);
 

@@ -41,7 +41,7 @@ public class CharacterInvincibility : CharacterAbility, IAbilityTimedHandle
     _prevExpiring = _expiring;
     // Warning threshold of 3 seconds; _prevExpiring lets ProcessAbility fire once, on the crossing
     // only.
-    _expiring = _timeLeft <= 3;
+    _expiring = _timeLeft <= Constants.ABILITY_EXPIRING_WARN_TIME;
   }
 
   private void OnChangeAbilityPermission(bool permitted)

@@ -25,7 +25,7 @@ public class LevelController : ILevelController
     public int CurrPlanetNum => _currPlanetNum;
     public int CurrLevelNum => _currLevelNum;
     public float CurrLevelTime => _currentLevelTime;
-    public int CurrLevelId => CurrPlanetSystemNum * 100 + CurrPlanetNum * 10 + CurrLevelNum + 1;
+    public int CurrLevelId => CurrPlanetSystemNum * Constants.LEVEL_ID_CALC_PLANETSYSTEM_FACTOR + CurrPlanetNum * Constants.LEVEL_ID_CALC_PLANET_FACTOR + CurrLevelNum + 1;
     public int AvailLevellId
     {
 	    get
@@ -59,10 +59,10 @@ public class LevelController : ILevelController
     
     public bool SelectLevel(int levelId)
     {
-	    int planetSys = levelId / 100;
-	    levelId -= planetSys * 100;
-	    int planet = levelId / 10;
-	    int level = levelId - planet*10 - 1;
+	    int planetSys = levelId / Constants.LEVEL_ID_CALC_PLANETSYSTEM_FACTOR;
+	    levelId -= planetSys * Constants.LEVEL_ID_CALC_PLANETSYSTEM_FACTOR;
+	    int planet = levelId / Constants.LEVEL_ID_CALC_PLANET_FACTOR;
+	    int level = levelId - planet*Constants.LEVEL_ID_CALC_PLANET_FACTOR - 1;
 
 	    return SelectLevel(planetSys, planet, level);
     }
@@ -83,10 +83,10 @@ public class LevelController : ILevelController
     
     public Level GetLevel(int levelId)
     {
-	    int planetSys = levelId / 100;
-	    levelId -= planetSys * 100;
-	    int planet = levelId / 10;
-	    int level = levelId - planet*10 - 1;
+	    int planetSys = levelId / Constants.LEVEL_ID_CALC_PLANETSYSTEM_FACTOR;
+	    levelId -= planetSys * Constants.LEVEL_ID_CALC_PLANETSYSTEM_FACTOR;
+	    int planet = levelId / Constants.LEVEL_ID_CALC_PLANET_FACTOR;
+	    int level = levelId - planet*Constants.LEVEL_ID_CALC_PLANET_FACTOR - 1;
 
 	    return GetLevel(planetSys, planet, level);
     }
@@ -142,11 +142,11 @@ public class LevelController : ILevelController
 			    
 			    system.Planets.Add(planet);
 			    
-			    for (int l = 0; l < 3; l++)
+			    for (int l = 0; l < Constants.LEVELS_COUNT_IN_PLANET; l++)
 			    {
 				    Level level = new Level
 				    {
-					    Id = s * 100 + p * 10 + l + 1,
+					    Id = s * Constants.LEVEL_ID_CALC_PLANETSYSTEM_FACTOR + p * Constants.LEVEL_ID_CALC_PLANET_FACTOR + l + 1,
 					    Num = l,
 					    ParentPlanet = planet,
 					    State = State.Locked
