@@ -278,8 +278,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 
 	public bool IsBundleFullVersionEqual(string bundleName, int fullVersion)
 	{
-		BundleParams bundleParams = GetBundleParams(bundleName);
-		return bundleParams.fullVersion.Equals(fullVersion);
+		return GetBundleParams(bundleName).fullVersion.Equals(fullVersion);
 	}
 
 	public void AbortAssetBundle(string bundleName)
@@ -516,40 +515,40 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 
 	private T LoadAssetFromBundle<T>(string bundleName, string path) where T : UnityEngine.Object
 	{
-		AssetBundleCached asset;
-		if (!_bundlesCache.TryGetValue(bundleName, out asset))
+		AssetBundleCached cachedBundle;
+		if (!_bundlesCache.TryGetValue(bundleName, out cachedBundle))
 		{
 			if (ResourceManager.GetDebugSettings().DebugMode)
 				Debug.LogError("Cant find cached bundle: " + bundleName);
 			return default(T);
 		}
 
-		return asset.Bundle.LoadAsset<T>(path);
+		return cachedBundle.Bundle.LoadAsset<T>(path);
 	}
 	private T[] LoadAssetWithSubAssetsFromBundle<T>(string bundleName, string path) where T : UnityEngine.Object
 	{
-		AssetBundleCached asset;
-		if (!_bundlesCache.TryGetValue(bundleName, out asset))
+		AssetBundleCached cachedBundle;
+		if (!_bundlesCache.TryGetValue(bundleName, out cachedBundle))
 		{
 			if (ResourceManager.GetDebugSettings().DebugMode)
 				Debug.LogError("Cant find cached bundle: " + bundleName);
 			return null;
 		}
 
-		return asset.Bundle.LoadAssetWithSubAssets<T>(path);
+		return cachedBundle.Bundle.LoadAssetWithSubAssets<T>(path);
 	}
 
 	private T LoadAssetFromBundleByName<T>(string bundleName, string assetName) where T : UnityEngine.Object
 	{
-		AssetBundleCached asset;
-		if (!_bundlesCache.TryGetValue(bundleName, out asset))
+		AssetBundleCached cachedBundle;
+		if (!_bundlesCache.TryGetValue(bundleName, out cachedBundle))
 		{
 			if (ResourceManager.GetDebugSettings().DebugMode)
 				Debug.LogError("Cant find cached bundle: " + bundleName);
 			return default(T);
 		}
 
-		return asset.Bundle.LoadAsset<T>(assetName);
+		return cachedBundle.Bundle.LoadAsset<T>(assetName);
 	}
 
 	private int GetBundleFullVersion(string bundleName)
@@ -559,14 +558,12 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 			return 0;
 		}
 
-		BundleParams bundleParams = GetBundleParams(bundleName);
-		return bundleParams.fullVersion;
+		return GetBundleParams(bundleName).fullVersion;
 	}
 
 	private string GetBundleURL(string bundleName)
 	{
-		BundleParams bundleParams = GetBundleParams(bundleName);
-		return bundleParams.fileName;
+		return GetBundleParams(bundleName).fileName;
 	}
 
 	/// <summary>

@@ -10,8 +10,8 @@ public class AssetDataBase<T1, T2> : ScriptableObject where T1 : UnityEngine.Obj
 	public T1 GetAsset(string name)
 	{
 		// Linear search; if names repeat, the first match wins.
-		T2 t = this.assetDatas.Find((T2 x) => x.name == name);
-		if (t == null)
+		T2 assetData = this.assetDatas.Find((T2 x) => x.name == name);
+		if (assetData == null)
 		{
 			global::UnityEngine.Debug.LogErrorFormat("Not found object {0}", new object[]
 			{
@@ -19,7 +19,7 @@ public class AssetDataBase<T1, T2> : ScriptableObject where T1 : UnityEngine.Obj
 			});
 			return default(T1);
 		}
-		return t.GetSource();
+		return assetData.GetSource();
 	}
 
 	public virtual string Extension

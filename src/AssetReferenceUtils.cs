@@ -7,19 +7,19 @@ public static class AssetReferenceUtils
 	/// </summary>
 	public static void LoadAssets(GameObject go)
 	{
-		UIBaseAssetReference[] componentsInChildren = go.GetComponentsInChildren<UIBaseAssetReference>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		UIBaseAssetReference[] assetReferences = go.GetComponentsInChildren<UIBaseAssetReference>(true);
+		for (int i = 0; i < assetReferences.Length; i++)
 		{
-			if (componentsInChildren[i].NeedLoad())
+			if (assetReferences[i].NeedLoad())
 			{
-				componentsInChildren[i].LoadObject();
+				assetReferences[i].LoadObject();
 			}
 		}
-		TextStyleComponent[] componentsInChildren2 = go.GetComponentsInChildren<TextStyleComponent>(true);
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		TextStyleComponent[] textStyles = go.GetComponentsInChildren<TextStyleComponent>(true);
+		for (int j = 0; j < textStyles.Length; j++)
 		{
 			// Styles are applied to every TextStyleComponent, whether or not it has a reference.
-			componentsInChildren2[j].ApplyStyle();
+			textStyles[j].ApplyStyle();
 		}
 	}
 }

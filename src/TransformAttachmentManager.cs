@@ -113,10 +113,10 @@ public class TransformAttachmentManager : MonoSingleton<TransformAttachmentManag
     public void UnattachTransform(Transform t)
     {
         // Removes only the first entry for this transform.
-        var attachedTransform = _attachedObjects.FirstOrDefault(o => o.ThisTransform == t);
-        if (attachedTransform != null)
+        var attachedObj = _attachedObjects.FirstOrDefault(o => o.ThisTransform == t);
+        if (attachedObj != null)
         {
-            _attachedObjects.Remove(attachedTransform);
+            _attachedObjects.Remove(attachedObj);
         }
     }
 

@@ -53,11 +53,11 @@ namespace Misc.ObjectPool
         /// </summary>
         public T Spawn<T>(T prefab) where T : IPoolObject
         {
-            var resultUnit = _poolLookup.ContainsKey(prefab) == false
+            var pool = _poolLookup.ContainsKey(prefab) == false
                 ? CreatePoolForPrefab(prefab)
                 : _poolLookup[prefab];
 
-            return (T)resultUnit.Spawn();
+            return (T)pool.Spawn();
         }
 
         public T Spawn<T>(T prefab, Vector3 pos, Quaternion rotation) where T : IPoolObject
