@@ -98,8 +98,7 @@ public class BundlesStorage {
 			return false;
 		}
 
-		BundleParams bp = GetBundleParams(bundleName);
-		return bp.crc == crc;
+		return GetBundleParams(bundleName).crc == crc;
 	}
 
 	public void Clear()
@@ -126,8 +125,7 @@ public class BundlesStorage {
 			Debug.LogErrorFormat("Bundles {1} file not exists, at path {0}", path, MajorBundleVersion);
 			return null;
 		}
-		byte[] results = File.ReadAllBytes(path);
-		return results;
+		return File.ReadAllBytes(path);
 	}
 
 
@@ -185,15 +183,14 @@ public class BundlesStorage {
 		try
 		{
 			//first obj
-			foreach (var jsonBundlesPair in node.AsObject["data"].AsObject)
+			foreach (KeyValuePair<string, JSONNode> kvp in node.AsObject["data"].AsObject)
 			{
 
 				//bundle
 				BundleParams bp = new BundleParams();
-				var kvp = (jsonBundlesPair as KeyValuePair<string, JSONNode>?);
 
-				bp.name = kvp.Value.Key;
-				var bundleNode = kvp.Value.Value;
+				bp.name = kvp.Key;
+				var bundleNode = kvp.Value;
 
 				// A numeric value means the old format and holds only the version; an object
 				// parses to 0 and carries the full fields.
@@ -206,7 +203,7 @@ public class BundlesStorage {
 				}
 				else
 				{
-					bp.version = kvp.Value.Value.AsInt;
+					bp.version = kvp.Value.AsInt;
 				}
 
 				bp.fullVersion = GetFullBundleVersion(bp.version);

@@ -7,7 +7,6 @@ public class CameraBounds : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        var compositeCollider2D = GetComponent<CompositeCollider2D>();
-        CameraController.Instance.SetCameraBounds(compositeCollider2D);
+        CameraController.Instance.SetCameraBounds(GetComponent<CompositeCollider2D>());
     }
 }

@@ -19,8 +19,7 @@ public class LoadLanguagesTask : LoadInitialBundleTask
 	{
 		// The result is not used.
 		Language.CurrentLanguage();
-		LoadLanguagesTask value = new LoadLanguagesTask("settings_text");
 		// Dictionary.Add throws if a settings_text task already exists.
-		tasks.Add("settings_text", value);
+		tasks.Add("settings_text", new LoadLanguagesTask("settings_text"));
 	}
 }

@@ -21,7 +21,7 @@ public class MongoDBController : MonoSingleton<MongoDBController>
         _RequestPromocode(callback);
     }
 
-    private void _RequestPromocode(object callback)
+    private void _RequestPromocode(Action<string> callback)
     {
         MongoClient client = new MongoClient(ConnectionString);
         MongoServer server = client.GetServer();
@@ -42,11 +42,11 @@ public class MongoDBController : MonoSingleton<MongoDBController>
         
         if (fam.ModifiedDocument != null)
         {
-            BsonDocument query = (BsonDocument) fam.ModifiedDocument;
-            result = query["code"].AsString;
+            BsonDocument document = fam.ModifiedDocument;
+            result = document["code"].AsString;
         }
 
-        ((Action<string>)callback)?.Invoke(result);
+        callback?.Invoke(result);
 
         Debug.Log("Promocode received: " + result);
     }

@@ -56,10 +56,9 @@ public class ProgressData : ISaveData
         SoftCurrency.Clear();
         foreach (var softCurrency in GameController.Instance.Inventory.SoftCurrency)
         {
-            // The (int) cast drops any fractional part, so 12.9 is stored as 12.
             SoftCurrency.Add(new SoftCurrencyData()
             {
-                Amount = (int)softCurrency.Value,
+                Amount = softCurrency.Value,
                 Type = softCurrency.Key
             });
         }

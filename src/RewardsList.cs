@@ -18,8 +18,7 @@ public class RewardsList
 			// The match ignores case, so "Coins" and "coins" parse to the same type.
 			RewardType rewardType = (RewardType)System.Enum.Parse(typeof(RewardType), rewardsJSON[i]["id"], ignoreCase: true);
 			int amount = int.Parse(rewardsJSON[i]["amount"]);
-			BaseReward item = BaseReward.CreateRewardByType(rewardType, amount);
-			Rewards.Add(item);
+			Rewards.Add(BaseReward.CreateRewardByType(rewardType, amount));
 		}
 	}
 

@@ -31,8 +31,6 @@ public class TMPLocalize : MonoBehaviour, ILocalize
 
 	private void UpdateLocalizedText()
 	{
-		TMP_Text component = GetComponent<TMP_Text>();
-		string text = Language.Get(textKey, (!string.IsNullOrEmpty(sheetTitle)) ? sheetTitle : "Common");
-		component.text = text;
+		GetComponent<TMP_Text>().text = Language.Get(textKey, (!string.IsNullOrEmpty(sheetTitle)) ? sheetTitle : "Common");
 	}
 }
